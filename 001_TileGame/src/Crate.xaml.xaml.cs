@@ -35,6 +35,12 @@ namespace TileGame
 
         public void ClimbStop() { }
 
+        public void Hang() { }
+
+        public void DoHang() { }
+
+        public void StopHang() { }
+
         /// <summary>
         /// The hit box is the full control at its canvas position, which the crate logic uses for
         /// its overlap tests.

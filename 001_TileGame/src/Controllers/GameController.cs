@@ -9,7 +9,7 @@ using TileGame.Models;
 using TileGame.Views;
 using System.Windows.Media;
 using System.Xml.Serialization;
-using TileGame.ScoreService;
+using trashGame.ScoreService;
 namespace TileGame.Controllers
 {
     /// <summary>
@@ -73,7 +73,7 @@ namespace TileGame.Controllers
 
             // The score table is only requested here and arrives later; EndGame reads data, so it
             // is null until this call completes.
-            ScoreService.readerServicePortTypeClient client = new ScoreService.readerServicePortTypeClient();
+            readerServicePortTypeClient client = new readerServicePortTypeClient();
             client.ReadDataCompleted += new EventHandler<ReadDataCompletedEventArgs>(client_ReadDataCompleted);
             client.ReadDataAsync("../Store/SilverRunner.xml");               
 
@@ -133,7 +133,7 @@ namespace TileGame.Controllers
             // added afterwards.
             this.mainPage.LayoutRoot.Children.Insert(0, backGround);
 
-            this.mainPage.LayoutRoot.Children.Add(_hero.View);
+            this.mainPage.LayoutRoot.Children.Add((UIElement)_hero.View);
             
             // The handler is removed again in openArea_Completed, so exactly one subscription
             // exists per level start.
@@ -384,7 +384,7 @@ namespace TileGame.Controllers
             // Detached on the first click so each game can store its score only once.
             endScreen.btnStore.Click -= new RoutedEventHandler(btnStore_Click);
             scorecl.Name = endScreen.txtName.Text;            
-            ScoreService.readerServicePortTypeClient client = new ScoreService.readerServicePortTypeClient();
+            readerServicePortTypeClient client = new readerServicePortTypeClient();
             // The stored score is the current _score, not the value read back from scorecl.
             client.WriteScoreAsync(endScreen.txtName.Text, _score.ToString(), "../Store/SilverRunner.xml");
         }
@@ -435,7 +435,7 @@ namespace TileGame.Controllers
         internal void CollectChest(Chest chest)
         {
             chest.Tiles[0].Characters.Remove(chest);
-            mainPage.LayoutRoot.Children.Remove(chest.View);
+            mainPage.LayoutRoot.Children.Remove((UIElement)chest.View);
             _collectedChests++;
             _score ++;
             mainPage.txtScore.Text = _score.ToString() ;
@@ -457,7 +457,7 @@ namespace TileGame.Controllers
 
         internal void RemoveChest(Chest chest)
         {
-            mainPage.LayoutRoot.Children.Remove(chest.View);
+            mainPage.LayoutRoot.Children.Remove((UIElement)chest.View);
             chest.Tiles[0].Characters.Remove(chest);
         }
 
@@ -468,7 +468,7 @@ namespace TileGame.Controllers
             {
                 t.Characters.Add(chest);
             }
-            mainPage.LayoutRoot.Children.Add(chest.View);
+            mainPage.LayoutRoot.Children.Add((UIElement)chest.View);
         }
 
         /// <summary>

@@ -110,7 +110,7 @@ namespace TileGame.Helper
                             logicalTile.Characters.Add(t);
                             t.Position(c, r);
 
-                            GameController.Instance.MainPage.LayoutRoot.Children.Add(t.View);
+                            GameController.Instance.MainPage.LayoutRoot.Children.Add((UIElement)t.View);
                         }
                     }
 

@@ -34,6 +34,12 @@ namespace TileGame.Views
 
         public void ClimbStop() { }
 
+        public void Hang() { }
+
+        public void DoHang() { }
+
+        public void StopHang() { }
+
         public Rect GetRectangle() {
             // Only a 10-high strip starting 20 pixels below the top counts as the platform, and
             // the rider placement in ElevatorChar depends on that offset.

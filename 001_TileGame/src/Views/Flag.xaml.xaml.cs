@@ -31,6 +31,12 @@ namespace TileGame.Views
 
         public void ClimbStop() { }
 
+        public void Hang() { }
+
+        public void DoHang() { }
+
+        public void StopHang() { }
+
         /// <summary>
         /// Its hit box is the whole control, placed where it sits on the canvas.
         /// </summary>

@@ -17,7 +17,8 @@ namespace trashGame.ScoreService {
         private System.ServiceModel.ClientBase<readerServicePortType>.BeginOperationDelegate onBeginCloseDelegate;
         private System.ServiceModel.ClientBase<readerServicePortType>.EndOperationDelegate onEndCloseDelegate;
         private System.Threading.SendOrPostCallback onCloseCompletedDelegate;
-        public readerServicePortTypeClient() {
+        public readerServicePortTypeClient() : 
+                base(new System.ServiceModel.BasicHttpBinding(), new System.ServiceModel.EndpointAddress(System.Xml.Linq.XDocument.Load(System.Windows.Application.GetResourceStream(new System.Uri("ServiceReferences.ClientConfig", System.UriKind.Relative)).Stream).Root.Element("system.serviceModel").Element("client").Element("endpoint").Attribute("address").Value)) {
         }
         public readerServicePortTypeClient(string endpointConfigurationName) : 
                 base(endpointConfigurationName) {
