@@ -73,7 +73,7 @@ namespace TileGame
             }
             else if (tile.mapCode == 1)
             {
-                BestPrase bestPrase = new BestPrase(new Enemy());
+                BestPrase bestPrase = new BestPrase(new Enemy() { Height = 24, Width = 15 });
                 bestPrase.Height = 24;
                 bestPrase.Width = 15;
                 bestPrase.Speed = 120;
@@ -86,7 +86,7 @@ namespace TileGame
             {
                 // Each chest cell raises the count. Chests are not added to Characters.
                 GameController.Instance.Chests += 1;
-                return new Chest(new ChestView()) { Height = 24, Width = 24 };
+                return new Chest(new ChestView() { Height = 24, Width = 24 }) { Height = 24, Width = 24 };
             }
             return null;
         }

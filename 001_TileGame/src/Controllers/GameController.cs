@@ -77,6 +77,7 @@ namespace TileGame.Controllers
             client.ReadDataCompleted += new EventHandler<ReadDataCompletedEventArgs>(client_ReadDataCompleted);
             client.ReadDataAsync("../Store/SilverRunner.xml");               
 
+            page.btnNullTimer.MouseLeftButtonUp -= new System.Windows.Input.MouseButtonEventHandler(btnNullTimer_MouseLeftButtonUp);
             page.btnNullTimer.MouseLeftButtonUp += new System.Windows.Input.MouseButtonEventHandler(btnNullTimer_MouseLeftButtonUp);
 
             StartLevel(_currentLevel);
@@ -267,6 +268,7 @@ namespace TileGame.Controllers
             mainPage.LayoutRoot.Children.Clear();
             _characters.Clear();
             _brokenTiles.Clear();
+            _exitLadder.Clear();
 
             TileHelper.Instance.Clear();
 
