@@ -94,10 +94,9 @@ namespace System.Windows.Hosting
                     return "";
                 case "key":
                     Key key = (Key)Enum.Parse(typeof(Key), words[1]);
-                    UIElement root = Application.Current.RootVisual;
-                    Guard(() => root.RaiseKeyDown(new KeyEventArgs(key)));
+                    KeyDown(key);
                     RunFor(int.Parse(words[2]));
-                    Guard(() => root.RaiseKeyUp(new KeyEventArgs(key)));
+                    KeyUp(key);
                     return "";
                 case "wait":
                     RunFor(int.Parse(words[1]));
@@ -107,6 +106,19 @@ namespace System.Windows.Hosting
                 default:
                     throw new ArgumentException("Unknown host command: " + command);
             }
+        }
+
+        /// <summary>
+        /// The user presses a key: KeyDown on the root visual.
+        /// </summary>
+        public static void KeyDown(Key key)
+        {
+            Guard(() => Application.Current.RootVisual.RaiseKeyDown(new KeyEventArgs(key)));
+        }
+
+        public static void KeyUp(Key key)
+        {
+            Guard(() => Application.Current.RootVisual.RaiseKeyUp(new KeyEventArgs(key)));
         }
 
         /// <summary>

@@ -19,5 +19,13 @@ namespace TileGame.Models
 			get { return _score; }
 			set { _score = value; }
 		}
+
+		/// <summary>
+		/// The end screen's list has no item template, so each entry shows as this text.
+		/// </summary>
+		public override string ToString()
+		{
+			return _name + " " + _score;
+		}
 	}
 }
