@@ -131,8 +131,9 @@ namespace Tests
             Assert.Equal(2, page.effectsLayer.Children.OfType<TileEffect>().Count());
 
             Host.Execute("key Left 400");
+            Host.Execute("wait 300");
             Assert.Equal(288, GameRun.Hero.YPosition);
-            Host.Execute("wait 4500");
+            Host.Execute("wait 4200");
             Assert.Equal("3", page.txtLifes.Text);
 
             Host.Execute("wait 2000");
