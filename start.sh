@@ -3,8 +3,9 @@
 # (or the folder given as the first argument). Host commands are read from standard input, one a line (README).
 set -e
 cd "$(dirname "$0")"
-dotnet build 001_TileGame/TileGame.csproj -nologo -v q "-clp:ErrorsOnly;NoSummary" >&2
-dotnet build stubs/ScoreServer/ScoreServer.csproj -nologo -v q "-clp:ErrorsOnly;NoSummary" >&2
+for project in 001_TileGame/TileGame.csproj stubs/ScoreServer/ScoreServer.csproj; do
+  log=$(dotnet build "$project" -nologo -v q 2>&1) || { echo "$log" >&2; exit 1; }
+done
 store=${1:-$(mktemp -d)}
 [ -f "$store/Store/SilverRunner.xml" ] || cp -r stubs/ScoreServer/Store "$store/"
 port=$(grep -o '127.0.0.1:[0-9]*' 001_TileGame/src/ServiceReferences.ClientConfig | cut -d: -f2)
