@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using System.Windows.Media;
 
 namespace System.Windows.Controls
 {
@@ -62,8 +61,6 @@ namespace System.Windows.Controls
         {
             get { return _children; }
         }
-
-        public Brush Background { get; set; }
 
         internal override IEnumerable<UIElement> TreeChildren()
         {
@@ -189,6 +186,5 @@ namespace System.Windows.Controls
 
     public class Image : FrameworkElement
     {
-        public ImageSource Source { get; set; }
     }
 }

@@ -4,15 +4,12 @@ namespace System.Windows.Input
     public enum Key
     {
         None = 0,
-        Enter = 3,
-        Space = 9,
         Left = 14,
         Up = 15,
         Right = 16,
         Down = 17,
         C = 32,
-        X = 53,
-        Z = 55
+        X = 53
     }
 
     public delegate void KeyEventHandler(object sender, KeyEventArgs e);
@@ -27,12 +24,9 @@ namespace System.Windows.Input
         }
 
         public Key Key { get; private set; }
-
-        public bool Handled { get; set; }
     }
 
     public sealed class MouseButtonEventArgs : RoutedEventArgs
     {
-        public bool Handled { get; set; }
     }
 }

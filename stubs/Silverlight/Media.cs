@@ -1,7 +1,6 @@
 // Stand-in for Silverlight 2's System.Windows.Media, .Media.Animation, .Media.Imaging and .Shapes: brushes,
 // transforms and shapes only hold their values (nothing is drawn); storyboards complete on the next frame.
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 
 namespace System.Windows.Media
 {
@@ -60,33 +59,8 @@ namespace System.Windows.Media
 
     public sealed class ScaleTransform : Transform
     {
-        public ScaleTransform()
-        {
-            ScaleX = 1;
-            ScaleY = 1;
-        }
-
         public double ScaleX { get; set; }
-        public double ScaleY { get; set; }
         public double CenterX { get; set; }
-        public double CenterY { get; set; }
-    }
-
-    public sealed class RotateTransform : Transform
-    {
-        public double Angle { get; set; }
-        public double CenterX { get; set; }
-        public double CenterY { get; set; }
-    }
-
-    public sealed class TransformGroup : Transform
-    {
-        private Collection<Transform> _children = new Collection<Transform>();
-
-        public Collection<Transform> Children
-        {
-            get { return _children; }
-        }
     }
 
     public abstract class Geometry : DependencyObject
@@ -95,9 +69,6 @@ namespace System.Windows.Media
 
     public sealed class EllipseGeometry : Geometry
     {
-        public Point Center { get; set; }
-        public double RadiusX { get; set; }
-        public double RadiusY { get; set; }
     }
 
     /// <summary>
@@ -202,7 +173,6 @@ namespace System.Windows.Shapes
     public abstract class Shape : FrameworkElement
     {
         public Brush Fill { get; set; }
-        public Brush Stroke { get; set; }
         public double StrokeThickness { get; set; }
     }
 
@@ -210,12 +180,7 @@ namespace System.Windows.Shapes
     {
     }
 
-    public sealed class Ellipse : Shape
-    {
-    }
-
     public sealed class Path : Shape
     {
-        public Geometry Data { get; set; }
     }
 }

@@ -158,8 +158,6 @@ namespace System.Windows
 
         public Thickness Margin { get; set; }
 
-        public object Tag { get; set; }
-
         public ResourceDictionary Resources
         {
             get { return _resources; }
@@ -496,11 +494,8 @@ namespace System.Windows.Resources
         public StreamResourceInfo(Stream stream, string contentType)
         {
             Stream = stream;
-            ContentType = contentType;
         }
 
         public Stream Stream { get; private set; }
-
-        public string ContentType { get; private set; }
     }
 }

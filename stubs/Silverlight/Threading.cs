@@ -20,11 +20,6 @@ namespace System.Windows.Threading
             _queue.Enqueue(a);
         }
 
-        public void BeginInvoke(Delegate d, params object[] args)
-        {
-            _queue.Enqueue(() => d.DynamicInvoke(args));
-        }
-
         /// <summary>
         /// Runs the work queued before this frame; work it queues waits for the next frame.
         /// </summary>

@@ -35,15 +35,22 @@ namespace System.Windows
 
         private static object Create(XElement e, object component, Dictionary<string, object> names)
         {
-            string name = e.Name.LocalName;
+            object created = Activator.CreateInstance(FindType(e.Name.LocalName));
+            Fill(created, e, component, names);
+            return created;
+        }
+
+        /// <summary>
+        /// A XAML element name is a type of the stand-in's Silverlight namespaces.
+        /// </summary>
+        private static Type FindType(string name)
+        {
             Type type = _namespaces.Select(ns => typeof(XamlLoader).Assembly.GetType(ns + "." + name)).FirstOrDefault(t => t != null);
             if (type == null)
             {
                 throw new InvalidOperationException("Unknown XAML element " + name);
             }
-            object created = Activator.CreateInstance(type);
-            Fill(created, e, component, names);
-            return created;
+            return type;
         }
 
         private static void Fill(object target, XElement e, object component, Dictionary<string, object> names)
@@ -66,8 +73,7 @@ namespace System.Windows
                 {
                     // An attached property, such as Canvas.Left, set through the owner's static setter.
                     string[] parts = a.Name.LocalName.Split('.');
-                    MethodInfo setter = typeof(Canvas).Assembly.GetTypes()
-                        .First(t => t.Name == parts[0] && _namespaces.Contains(t.Namespace)).GetMethod("Set" + parts[1]);
+                    MethodInfo setter = FindType(parts[0]).GetMethod("Set" + parts[1]);
                     setter.Invoke(null, new[] { target, Convert(a.Value, setter.GetParameters()[1].ParameterType) });
                 }
                 else if (target.GetType().GetEvent(a.Name.LocalName) != null)
