@@ -263,7 +263,7 @@ namespace TileGame.Controllers
         /// </summary>
         private void DoRestore()
         {
-            // Everything on the layout root, the tile grid and the chest count are reset so that
+            // Everything on the layout root, the tile grid, the exit ladders and the chest count are reset so that
             // StartLevel can rebuild the level from scratch.
             mainPage.LayoutRoot.Children.Clear();
             _characters.Clear();
