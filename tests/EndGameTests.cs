@@ -136,5 +136,57 @@ namespace Tests
             Assert.Equal(10, end.lstScores.ItemsSource.Cast<ScoreClass>().Count());
             Assert.DoesNotContain(end.lstScores.ItemsSource.Cast<ScoreClass>(), s => s.Score == 1);
         }
+
+        /// <summary>
+        /// A ReadData call that fails (the table file is missing) is no error: game over shows the end screen with the
+        /// new entry alone. The game runs as its own program, so that no table read by another test is held.
+        /// </summary>
+        [Fact]
+        public void GameOverShowsTheEndScreenWhenTheTableCannotBeRead()
+        {
+            File.Delete(Path.Combine(_server.Folder, "Store", "SilverRunner.xml"));
+            Process game = Process.Start(new ProcessStartInfo("dotnet")
+            {
+                ArgumentList = { Path.Combine(AppContext.BaseDirectory, "TileGame.dll") },
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true
+            });
+            var errors = game.StandardError.ReadToEndAsync();
+            game.StandardInput.Write("click cnvStart\nwait 1500\n" + string.Concat(Enumerable.Repeat("click btnNullTimer\nwait 100\n", 3)) + "show\n");
+            game.StandardInput.Close();
+            string screen = game.StandardOutput.ReadToEnd();
+            game.WaitForExit();
+
+            Assert.Contains("ListBox lstScores: ---------- 1", screen);
+            Assert.DoesNotContain("Unhandled Error", errors.Result);
+        }
+
+        /// <summary>
+        /// A table that is not a score table makes ReadData's handler throw; App reports it through
+        /// HtmlPage.Window.Eval and the game goes on.
+        /// </summary>
+        [Fact]
+        public void ExceptionOutOfAHandlerIsReportedAndTheRunGoesOn()
+        {
+            File.WriteAllText(Path.Combine(_server.Folder, "Store", "SilverRunner.xml"), "no table");
+            TextWriter error = Console.Error;
+            StringWriter report = new StringWriter();
+            Console.SetError(report);
+            try
+            {
+                GameRun.Start();
+                Host.Execute("wait 3000");
+            }
+            finally
+            {
+                Console.SetError(error);
+            }
+            Assert.Contains("HtmlPage.Window.Eval: throw new Error(\"Unhandled Error in Silverlight 2 Application", report.ToString());
+
+            int x = GameRun.Hero.XPosition;
+            Host.Execute("key Right 300");
+            Assert.True(GameRun.Hero.XPosition > x);
+        }
     }
 }

@@ -33,15 +33,15 @@ namespace Tests
         }
 
         /// <summary>
-        /// Holds the key while the hero moves for at most the given number of 20 ms steps, as the game loop moves
-        /// him, until the condition holds (the first key also starts play).
+        /// Holds the key while the hero moves for at most the given number of steps (20 ms each unless given), as the
+        /// game loop moves him, until the condition holds (the first key also starts play).
         /// </summary>
-        public static void Hold(Key key, int steps, Func<bool> until = null)
+        public static void Hold(Key key, int steps, Func<bool> until = null, int milliseconds = 20)
         {
             Host.KeyDown(key);
             for (int i = 0; i < steps && (until == null || !until()); i++)
             {
-                Hero.Move(20);
+                Hero.Move(milliseconds);
                 Hero.DoCollisions();
             }
             Host.KeyUp(key);

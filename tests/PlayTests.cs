@@ -5,6 +5,7 @@ using System.Windows.Input;
 using TileGame;
 using TileGame.Controllers;
 using TileGame.Models;
+using TileGame.Views;
 using Xunit;
 
 namespace Tests
@@ -45,6 +46,18 @@ namespace Tests
             GameRun.Settle(40);
             Assert.Equal(432, hero.XPosition);
             Assert.Equal(264, hero.YPosition);
+        }
+
+        /// <summary>
+        /// A climbing step that passes the ladder's top puts the hero on the row above it, one pixel above its bottom edge.
+        /// </summary>
+        [Fact]
+        public void AClimbPastTheLadderTopEndsOnTheRowAbove()
+        {
+            GameRun.Start();
+            GameRun.Hold(Key.Right, 24);
+            GameRun.Hold(Key.Up, 40, null, 35);
+            Assert.Equal(167, GameRun.Hero.YPosition);
         }
 
         [Fact]
@@ -99,6 +112,27 @@ namespace Tests
         }
 
         /// <summary>
+        /// A guard carries one chest at a time: standing on both chests, it takes one and leaves the other on the map.
+        /// </summary>
+        [Fact]
+        public void AGuardTakesOneChestAtATime()
+        {
+            Page page = GameRun.Start();
+            Tile[] chestTiles = { TileHelper.Instance.GetTileWithPos(1, 11), TileHelper.Instance.GetTileWithPos(2, 7) };
+            foreach (Chest chest in chestTiles.SelectMany(t => t.Characters.OfType<Chest>()).ToList())
+            {
+                GameController.Instance.RemoveChest(chest);
+                GameController.Instance.PositionChest(chest, 24, 11);
+            }
+
+            for (int i = 0; i < 3000; i++)
+            {
+                Guard.DoCollisions();
+            }
+            Assert.Single(page.LayoutRoot.Children.OfType<ChestView>());
+        }
+
+        /// <summary>
         /// Climbing the exit ladder to the top ends the level: level 2 loads with one life more, and its chests
         /// alone count (level 1's exit ladder is not shown by level 2's last chest).
         /// </summary>
@@ -117,6 +151,23 @@ namespace Tests
             Assert.Equal("0 of 3", page.txtChests.Text);
             Assert.Equal(312, GameRun.Hero.XPosition);
             Assert.All(GameController.Instance.ExitLadder, sp => Assert.Equal(22, sp.XPosition));
+        }
+
+        /// <summary>
+        /// Reaching the top of the last level (EndLevel, as the hero's climb calls it) ends the game.
+        /// </summary>
+        [Fact]
+        public void FinishingTheLastLevelShowsTheEndScreen()
+        {
+            Page page = GameRun.Start();
+            Host.Execute("key Right 50");
+            GameController.Instance.EndLevel();
+            Host.Execute("wait 100");
+            Assert.Equal("2", page.txtlevel.Text);
+
+            GameController.Instance.EndLevel();
+            Host.Execute("wait 100");
+            Assert.Single(page.grdMain.Children.OfType<EndScreen>());
         }
 
         [Fact]
@@ -182,6 +233,7 @@ namespace Tests
         public void GivingUpCostsALifeAndRestartsTheLevel()
         {
             Page page = GameRun.Start();
+            Host.Execute("key X 50");
             Host.Execute("key Right 300");
             Assert.NotEqual(72, GameRun.Hero.XPosition);
 
@@ -191,6 +243,7 @@ namespace Tests
             Assert.Equal("2", page.txtLifes.Text);
             Assert.Equal("1", page.txtlevel.Text);
             Assert.Equal(72, GameRun.Hero.XPosition);
+            Assert.Empty(page.effectsLayer.Children);
         }
     }
 }

@@ -81,8 +81,8 @@ namespace TileGame
 			if (_isBack == false)
 			{
 				_isBack = true;
-				// Climbing ends the hang animation state, so a later DoHang restarts it.
-				_isHanging = false;
+				// Climbing stops the hang animation, so a later DoHang restarts it.
+				StopHang();
 				cnvSide.Visibility = System.Windows.Visibility.Collapsed;
 				cnvBack.Visibility = System.Windows.Visibility.Visible;
 				cnvFall.Visibility = System.Windows.Visibility.Collapsed;

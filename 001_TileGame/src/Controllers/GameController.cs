@@ -21,7 +21,7 @@ namespace TileGame.Controllers
         #region Fields
 
         private EndScreen endScreen;
-        private GameClass data;
+        private GameClass data = new GameClass();
         private ScoreClass scorecl;
 
         private int _lives;
@@ -71,8 +71,8 @@ namespace TileGame.Controllers
             KeyHelper.Instance.TargetElement = mainPage;
             _tileHelper = TileHelper.Instance;
 
-            // The score table is only requested here and arrives later; EndGame reads data, so it
-            // is null until this call completes.
+            // The score table is only requested here and arrives later; until this call completes,
+            // EndGame reads the table already held in data (empty at first).
             readerServicePortTypeClient client = new readerServicePortTypeClient();
             client.ReadDataCompleted += new EventHandler<ReadDataCompletedEventArgs>(client_ReadDataCompleted);
             client.ReadDataAsync("../Store/SilverRunner.xml");               
@@ -88,8 +88,8 @@ namespace TileGame.Controllers
         /// </summary>
         private void client_ReadDataCompleted(object sender, ReadDataCompletedEventArgs e)
         {
-            // An empty reply leaves data unchanged, so any table already loaded stays in place.
-            string result = e.Result;            
+            // A failed or empty reply leaves data unchanged, so any table already loaded stays in place.
+            string result = e.Error == null ? e.Result : null;            
             if (string.IsNullOrEmpty(result))
             { 
                 return; 
@@ -194,18 +194,17 @@ namespace TileGame.Controllers
                 }
             }
             
-            // TimeSpan.Milliseconds is only the 0–999 component, so a gap of one second or more is
-            // passed on as its remainder.
+            // The whole gap since the last frame is passed on, in milliseconds.
             TimeSpan diff = DateTime.Now - _lastTick;
             foreach (BaseCharacter c in Characters)
             {
-                c.Move(diff.Milliseconds);
+                c.Move((int)diff.TotalMilliseconds);
                 c.DoCollisions();
             }
 
             foreach (EffectModel em in _brokenTiles)
             {
-                em.DoMove(diff.Milliseconds);
+                em.DoMove((int)diff.TotalMilliseconds);
             }
 
             if (_hero.Dying)
@@ -214,7 +213,7 @@ namespace TileGame.Controllers
             }
             else
             {
-                _hero.Move(diff.Milliseconds);          
+                _hero.Move((int)diff.TotalMilliseconds);          
                 _hero.DoCollisions();
                 // _lastTick only moves forward while the hero is alive; on death the loop is
                 // unsubscribed before the next frame.
@@ -263,9 +262,10 @@ namespace TileGame.Controllers
         /// </summary>
         private void DoRestore()
         {
-            // Everything on the layout root, the tile grid, the exit ladders and the chest count are reset so that
-            // StartLevel can rebuild the level from scratch.
+            // Everything on the layout root and the effects layer, the tile grid, the exit ladders and the chest count
+            // are reset so that StartLevel can rebuild the level from scratch.
             mainPage.LayoutRoot.Children.Clear();
+            mainPage.effectsLayer.Children.Clear();
             _characters.Clear();
             _brokenTiles.Clear();
             _exitLadder.Clear();
@@ -273,7 +273,8 @@ namespace TileGame.Controllers
             TileHelper.Instance.Clear();
 
             Chests = 0;
-            if (_lives == 0)
+            // Losing the last life or finishing the last level ends the game.
+            if (_lives == 0 || _currentLevel > _maxLevel)
             {
                 EndGame();
             }

@@ -87,7 +87,7 @@ namespace TileGame.Controllers
 
         public bool AnyKeyPressed
         {
-            get { return isPressed.Count == 0; }
+            get { return isPressed.Count > 0; }
         }
 
         /// <summary>

@@ -45,9 +45,8 @@ namespace TileGame.Controllers
             {
                 for (int j = minTileY; j <= maxTileY; j++)
                 {
-                    // In this overload index 0 is excluded on both axes, unlike the character
-                    // overload below.
-                    if (i <= _numTilesX && i > 0 && j <= NumTilesY && j > 0)
+                    // Only indices inside the grid are returned, as in the character overload below.
+                    if (i < _numTilesX && i >= 0 && j < NumTilesY && j >= 0)
                     {
                         tilesToReturn.Add(_tiles[i, j]);
                     }
@@ -82,9 +81,9 @@ namespace TileGame.Controllers
             {
                 for (int j = minTileY; j <= maxTileY; j++)
                 {
-                    // Indices are compared with <= against the counts, so a value equal to
-                    // NumTilesX or NumTilesY is still accepted.
-                    if (i <= _numTilesX && i >= 0 && j <= NumTilesY && j >= 0)
+                    // Indices are compared with < against the counts, so a value equal to
+                    // NumTilesX or NumTilesY lies outside the grid and is left out.
+                    if (i < _numTilesX && i >= 0 && j < NumTilesY && j >= 0)
                     {
                         tilesToReturn.Add(_tiles[i, j]);
                     }

@@ -19,6 +19,11 @@ namespace TileGame.Models
         /// </summary>
         const int _graveTime = 3000;
 
+        /// <summary>
+        /// One generator for all rolls, so rolls made within one clock tick still differ.
+        /// </summary>
+        private static Random _random = new Random();
+
         private Chest _chest;
         private bool _stoppedFast;
         private Directions _currentDirection;
@@ -64,11 +69,8 @@ namespace TileGame.Models
             // never lands mid-air or on a ladder.
             if (_chest != null && !InJump && !_inClimb && !_hanging && _grave == null)
             {
-                Random r = new Random();
-                // Next(100) gives 0 to 99, so each frame has a 1 in 100 chance of dropping; a new
-                // Random per call is seeded from the clock, so calls within one tick repeat the
-                // same roll.
-                int i = r.Next(100);
+                // Next(100) gives 0 to 99, so each frame has a 1 in 100 chance of dropping.
+                int i = _random.Next(100);
 
                 if (i == 4)
                 {
@@ -85,13 +87,12 @@ namespace TileGame.Models
             {
                 Chest c = Tiles[Tiles.Count - 1].Characters[i] as Chest;
 
-                if (c != null)
+                if (c != null && _chest == null)
                 {
-                    Random r = new Random();
-                    int i2 = r.Next(100);
+                    int i2 = _random.Next(100);
 
-                    // Picking up also has a 1 in 100 chance per frame for each chest found, so a
-                    // guard can pass over treasure without taking it.
+                    // A guard carries one chest at a time. Picking up also has a 1 in 100 chance per
+                    // frame for each chest found, so a guard can pass over treasure without taking it.
                     if (i2 == 4)
                     {
                         _chest = c;
@@ -714,10 +715,10 @@ namespace TileGame.Models
                 newposx = 0;
                 ReverseXDir();
             }
-            // The right limit uses TileHeight, so the map is taken to have square tiles.
-            if (newposx > (TileHelper.Instance.NumTilesX - 1) * TileHelper.Instance.TileHeight)
+            // The right limit is the start of the last column.
+            if (newposx > (TileHelper.Instance.NumTilesX - 1) * TileHelper.Instance.TileWidth)
             {
-                newposx = (TileHelper.Instance.NumTilesX - 1) * TileHelper.Instance.TileHeight;
+                newposx = (TileHelper.Instance.NumTilesX - 1) * TileHelper.Instance.TileWidth;
                 ReverseXDir();
             }
 

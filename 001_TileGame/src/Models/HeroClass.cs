@@ -341,9 +341,9 @@ namespace TileGame.Models
 			{
 				newposx = 1;
 			}
-			if (newposx > (TileHelper.Instance.NumTilesX- 1)* TileHelper.Instance.TileHeight)
+			if (newposx > (TileHelper.Instance.NumTilesX- 1)* TileHelper.Instance.TileWidth)
 			{
-				newposx = (TileHelper.Instance.NumTilesX - 1) * TileHelper.Instance.TileHeight;
+				newposx = (TileHelper.Instance.NumTilesX - 1) * TileHelper.Instance.TileWidth;
 			}
 			int newposy = this.YPosition + (int)y;
 			// Reaching within 10 pixels of the top ends the level.
@@ -424,7 +424,7 @@ namespace TileGame.Models
 						Ladder l = feet as Ladder;
 						if (l == null)
 						{
-							if (offset < -1)
+							if (y < -1)
 							{
 								// Leaving the ladder top puts the hero on the tile row, one pixel
 								// above its bottom edge.

@@ -137,6 +137,7 @@ namespace TileGame.Models
                     // Y position.
                     YPosition = elevator.YPosition + 20 - Height + 1;
                     tiles = TileHelper.Instance.GetTiles(this, XPosition, YPosition);
+                    ExchangeTiles(tiles);
                     _inJump = false;
                     return false;
                 }

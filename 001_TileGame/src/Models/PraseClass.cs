@@ -20,6 +20,11 @@ namespace TileGame.Models
         /// </summary>
         const int _graveTime = 3000;
 
+        /// <summary>
+        /// One generator for all rolls, so rolls made within one clock tick still differ.
+        /// </summary>
+        private static Random _random = new Random();
+
         Chest _chest;
         private HeroClass _target;
         private bool _stoppedFast;
@@ -71,8 +76,7 @@ namespace TileGame.Models
             // Each call has a 1 in 100 chance (only the value 4 of 0..99 counts).
             if (_chest != null && !InJump && !_inClimb && !_hanging && _grave == null)
             {
-                Random randomGen = new Random();
-                int num = randomGen.Next(100);
+                int num = _random.Next(100);
                 if (num == 4)
                 {
                     // The chest goes to the tile in Tiles[0].
@@ -85,13 +89,12 @@ namespace TileGame.Models
             // Characters list.
             for (int i = Tiles[Tiles.Count - 1].Characters.Count - 1; i >= 0; i--)
             {
-                // Only the tile in the last entry of Tiles is checked for chests. Each chest found
-                // has a 1 in 100 chance of being picked up.
+                // Only the tile in the last entry of Tiles is checked for chests, and only while no
+                // chest is carried. Each chest found has a 1 in 100 chance of being picked up.
                 Chest c = Tiles[Tiles.Count - 1].Characters[i] as Chest;
-                if (c != null)
+                if (c != null && _chest == null)
                 {
-                    Random randomGen = new Random();
-                    int num = randomGen.Next(100);
+                    int num = _random.Next(100);
                     if (num == 4)
                     {
                         _chest = c;
@@ -308,9 +311,9 @@ namespace TileGame.Models
                 newposx = 0;
                 ReverseXDir();
             }
-            if (newposx > (TileHelper.Instance.NumTilesX - 1) * TileHelper.Instance.TileHeight)
+            if (newposx > (TileHelper.Instance.NumTilesX - 1) * TileHelper.Instance.TileWidth)
             {
-                newposx = (TileHelper.Instance.NumTilesX - 1) * TileHelper.Instance.TileHeight;
+                newposx = (TileHelper.Instance.NumTilesX - 1) * TileHelper.Instance.TileWidth;
                 ReverseXDir();
             }
             int newposy = YPosition + (int)y;
