@@ -56,7 +56,7 @@ namespace Tests
         {
             GameRun.Start();
             GameRun.Hold(Key.Right, 24);
-            GameRun.Hold(Key.Up, 40, null, 35);
+            GameRun.Hold(Key.Up, 40, milliseconds: 35);
             Assert.Equal(167, GameRun.Hero.YPosition);
         }
 
