@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Hosting;
+using System.Windows.Input;
 using TileGame;
 using TileGame.Models;
 using TileGame.Views;
@@ -63,12 +64,16 @@ namespace Tests
         }
 
         /// <summary>
-        /// Starts a game, gives the score table time to arrive (the first call of a run takes the longest), and
-        /// gives up every life.
+        /// Starts a game, takes the chest left of the hero if asked, gives the score table time to arrive (the first
+        /// call of a run takes the longest), and gives up every life.
         /// </summary>
-        private static Page PlayToGameOver()
+        private static Page PlayToGameOver(bool takeTheNearChest = false)
         {
             Page page = GameRun.Start();
+            if (takeTheNearChest)
+            {
+                GameRun.Hold(Key.Left, 20);
+            }
             Host.Execute("wait 3000");
             for (int i = 0; i < 3; i++)
             {
@@ -112,13 +117,15 @@ namespace Tests
         public void RestartStartsANewGameWhereGivingUpCostsOneLife()
         {
             _server.Seed();
-            Page page = PlayToGameOver();
+            Page page = PlayToGameOver(takeTheNearChest: true);
+            Assert.Equal("2", page.txtScore.Text);
 
             Host.Execute("click btnRestart");
             Host.Execute("wait 300");
             Assert.Empty(page.grdMain.Children.OfType<EndScreen>());
             Assert.Equal("1", page.txtlevel.Text);
             Assert.Equal("3", page.txtLifes.Text);
+            Assert.Empty(page.txtScore.Text);
 
             Host.Execute("click btnNullTimer");
             Host.Execute("wait 100");

@@ -151,6 +151,10 @@ namespace Tests
             Assert.Equal("0 of 3", page.txtChests.Text);
             Assert.Equal(312, GameRun.Hero.XPosition);
             Assert.All(GameController.Instance.ExitLadder, sp => Assert.Equal(22, sp.XPosition));
+
+            // The climb that ended level 1 does not carry over: the first key of level 2 digs.
+            Host.Execute("key C 50");
+            Assert.Single(page.effectsLayer.Children.OfType<TileEffect>());
         }
 
         /// <summary>
@@ -244,6 +248,15 @@ namespace Tests
             Assert.Equal("1", page.txtlevel.Text);
             Assert.Equal(72, GameRun.Hero.XPosition);
             Assert.Empty(page.effectsLayer.Children);
+
+            // Giving up before the first key leaves that key one game loop to start, so a death in play (as a closing
+            // hole marks it) takes the last life and ends the game.
+            Host.Execute("click btnNullTimer");
+            Host.Execute("wait 100");
+            Host.Execute("key Right 50");
+            GameRun.Hero.Dying = true;
+            Host.Execute("wait 100");
+            Assert.Single(page.grdMain.Children.OfType<EndScreen>());
         }
     }
 }

@@ -68,6 +68,8 @@ namespace TileGame.Controllers
             _currentLevel = 1;
 
             this.mainPage = page;
+            // The score label stays empty until the first chest, after a restart as at the first start.
+            mainPage.txtScore.Text = string.Empty;
             KeyHelper.Instance.TargetElement = mainPage;
             _tileHelper = TileHelper.Instance;
 
@@ -113,6 +115,7 @@ namespace TileGame.Controllers
 
             _hero.View.TurnRight();
             _hero.View.Stop();
+            _hero.ClearClimbAndHang();
 
             var studioHelper = new TileStuidoHelper();
             // Every level comes from the same map file; PrepareMap is given a zero-based level
@@ -241,8 +244,10 @@ namespace TileGame.Controllers
         private void HeroDied()
         {
             // The render handler is removed first so no frame runs while the closing animation
-            // plays.
+            // plays; a key handler still waiting for the first press goes too, so the next level
+            // start begins one loop, not two.
             CompositionTarget.Rendering -= new EventHandler(CompositionTarget_Rendering);
+            mainPage.KeyDown -= new KeyEventHandler(mainPage_KeyDown);
             // The lives label is refreshed in StartLevel; reaching zero sends DoRestore to EndGame
             // instead.
             _lives -= 1;

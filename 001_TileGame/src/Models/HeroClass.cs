@@ -55,6 +55,16 @@ namespace TileGame.Models
 		bool _hanging;
 		bool _inClimb;
 
+		/// <summary>
+		/// A level start puts the hero on his start tile, so no climb or hang from the last life or level
+		/// still refuses a dig there.
+		/// </summary>
+		internal void ClearClimbAndHang()
+		{
+			_inClimb = false;
+			_hanging = false;
+		}
+
 		bool _lastFacingLeft;
 
 		protected virtual void DetectKeys(int millisecs)
