@@ -136,6 +136,34 @@ namespace Tests
         /// Climbing the exit ladder to the top ends the level: level 2 loads with one life more, and its chests
         /// alone count (level 1's exit ladder is not shown by level 2's last chest).
         /// </summary>
+        /// <summary>
+        /// The guard follows the hero up the exit ladder past its last side exit (row 3); the hero steps off onto the
+        /// ledge there, and the guard turns at the top and comes back down for him.
+        /// </summary>
+        [Fact]
+        public void AGuardPastTheExitLaddersLastExitComesBackDown()
+        {
+            GameRun.Start();
+            CollectBothChests();
+            GameRun.Hold(Key.Right, 60, () => GameRun.Hero.XPosition >= 216);
+            GameRun.Hold(Key.Up, 200, () => GameRun.Hero.YPosition <= 30);
+            for (int i = 0; i < 1000 && !(Guard.XPosition == 216 && Guard.YPosition <= 72); i++)
+            {
+                Guard.Move(17);
+                Guard.DoCollisions();
+            }
+            GameRun.Hold(Key.Right, 10);
+            GameRun.Settle(30);
+            Assert.Equal(72, GameRun.Hero.YPosition);
+
+            for (int i = 0; i < 1000 && !GameRun.Hero.Dying; i++)
+            {
+                Guard.Move(17);
+                Guard.DoCollisions();
+            }
+            Assert.True(GameRun.Hero.Dying);
+        }
+
         [Fact]
         public void ClimbingToTheTopLoadsLevelTwoWithOneLifeMore()
         {

@@ -723,8 +723,13 @@ namespace TileGame.Models
             }
 
             int newposy = YPosition + (int)newy;
+            // The top edge turns a climb back down and drops the intersection, so the guard plans again from there.
             if (newposy < 0)
+            {
                 newposy = 0;
+                _currentDirection = Directions.down;
+                _nextIntersection = null;
+            }
 
 
             List<Tile> newtiles = TileHelper.Instance.GetTiles(this, newposx, newposy);
