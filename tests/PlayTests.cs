@@ -133,10 +133,6 @@ namespace Tests
         }
 
         /// <summary>
-        /// Climbing the exit ladder to the top ends the level: level 2 loads with one life more, and its chests
-        /// alone count (level 1's exit ladder is not shown by level 2's last chest).
-        /// </summary>
-        /// <summary>
         /// The guard follows the hero up the exit ladder past its last side exit (row 3); the hero steps off onto the
         /// ledge there, and the guard turns at the top and comes back down for him.
         /// </summary>
@@ -164,6 +160,10 @@ namespace Tests
             Assert.True(GameRun.Hero.Dying);
         }
 
+        /// <summary>
+        /// Climbing the exit ladder to the top ends the level: level 2 loads with one life more, and its chests
+        /// alone count (level 1's exit ladder is not shown by level 2's last chest).
+        /// </summary>
         [Fact]
         public void ClimbingToTheTopLoadsLevelTwoWithOneLifeMore()
         {

@@ -723,7 +723,8 @@ namespace TileGame.Models
             }
 
             int newposy = YPosition + (int)newy;
-            // The top edge turns a climb back down and drops the intersection, so the guard plans again from there.
+            // The top edge turns a climb back down and drops the intersection, so the guard plans
+            // again from there.
             if (newposy < 0)
             {
                 newposy = 0;
