@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Hosting;
@@ -78,6 +79,18 @@ namespace Tests
         }
 
         /// <summary>
+        /// Moves the guard as the game loop does, 17 ms a step, for at most 1000 steps until the condition holds.
+        /// </summary>
+        private static void StepGuard(Func<bool> until)
+        {
+            for (int i = 0; i < 1000 && !until(); i++)
+            {
+                Guard.Move(17);
+                Guard.DoCollisions();
+            }
+        }
+
+        /// <summary>
         /// Collects the chest on the floor, then climbs ladder A and collects the one on the platform.
         /// </summary>
         private static void CollectBothChests()
@@ -143,20 +156,12 @@ namespace Tests
             CollectBothChests();
             GameRun.Hold(Key.Right, 60, () => GameRun.Hero.XPosition >= 216);
             GameRun.Hold(Key.Up, 200, () => GameRun.Hero.YPosition <= 30);
-            for (int i = 0; i < 1000 && !(Guard.XPosition == 216 && Guard.YPosition <= 72); i++)
-            {
-                Guard.Move(17);
-                Guard.DoCollisions();
-            }
+            StepGuard(() => Guard.XPosition == 216 && Guard.YPosition <= 72);
             GameRun.Hold(Key.Right, 10);
             GameRun.Settle(30);
             Assert.Equal(72, GameRun.Hero.YPosition);
 
-            for (int i = 0; i < 1000 && !GameRun.Hero.Dying; i++)
-            {
-                Guard.Move(17);
-                Guard.DoCollisions();
-            }
+            StepGuard(() => GameRun.Hero.Dying);
             Assert.True(GameRun.Hero.Dying);
         }
 
