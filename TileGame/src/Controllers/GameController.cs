@@ -117,7 +117,7 @@ namespace TileGame.Controllers
             _hero.View.Stop();
             _hero.ClearClimbAndHang();
 
-            var studioHelper = new TileStuidoHelper();
+            var studioHelper = new TileStudioHelper();
             // Every level comes from the same map file; PrepareMap is given a zero-based level
             // index, so level 1 becomes index 0.
             var streamInfo = Application.GetResourceStream(new Uri("TileGame;component/Resources/lodeRunnerSmall.xml", UriKind.Relative));

@@ -9,7 +9,7 @@ using TileGame.Controllers;
 using TileGame.Models;
 namespace TileGame.Helper
 {
-    public class TileStuidoHelper
+    public class TileStudioHelper
     {
         TileStudioProject proj;
         TileGame.Controllers.TileHelper tileHelper;
