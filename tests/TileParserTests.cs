@@ -21,7 +21,7 @@ namespace Tests
         [InlineData(1, 0, typeof(SpecialLadder), true)]
         [InlineData(4, 0, typeof(Tile), false)]
         [InlineData(5, 0, typeof(Ladder), true)]
-        [InlineData(7, 0, typeof(Lost), true)]
+        [InlineData(7, 0, typeof(Bar), true)]
         [InlineData(2, 0, typeof(Tile), false)]
         public void TileNumberAndMapCodePickTheKind(int tileNumber, int mapCode, Type kind, bool walkable)
         {

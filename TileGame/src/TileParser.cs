@@ -42,7 +42,7 @@ namespace TileGame
             }
             else if(tile.tileNumber == 7)
             {
-                terrain = new Lost();
+                terrain = new Bar();
             }else if (tile.tileNumber == 0)
             {
                 terrain = new EmptyTile();

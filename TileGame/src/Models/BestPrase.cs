@@ -32,7 +32,7 @@ namespace TileGame.Models
         private Tile _grave;
         private int _graveWait;
         private bool _smallFollow;
-        private bool _ignoredLost;
+        private bool _ignoredBar;
         private bool _hanging;
         private bool _inClimb;
 
@@ -300,9 +300,9 @@ namespace TileGame.Models
                     else
                         XPosition -= 12;
 
-                    // Set so Fall and CheckLost do not immediately grab the same bar again while
+                    // Set so Fall and CheckBar do not immediately grab the same bar again while
                     // dropping.
-                    _ignoredLost = true;
+                    _ignoredBar = true;
                     _hero.StopHang();
                     Fall();
                 }
@@ -319,7 +319,7 @@ namespace TileGame.Models
             Tile lastTile = TileHelper.Instance.GetTile(XPosition + this.Width / 2, YPosition + this.Height + 1);
 
             // Row 22 caps the scan so an open column does not walk past the bottom of the map.
-            while (lastTile.YPosition < 22 && lastTile.Walkable && !(lastTile is Ladder) && !(lastTile is Lost))
+            while (lastTile.YPosition < 22 && lastTile.Walkable && !(lastTile is Ladder) && !(lastTile is Bar))
             {
                 lastTile = TileHelper.Instance.GetTileWithPos(lastTile.XPosition, lastTile.YPosition + 1);
             }
@@ -332,7 +332,7 @@ namespace TileGame.Models
         {
             Tile lastTile = TileHelper.Instance.GetTileWithPos(t.XPosition, t.YPosition + 1);
 
-            while (lastTile.YPosition < 22 && lastTile.Walkable && !(lastTile is Ladder) && !(lastTile is Lost))
+            while (lastTile.YPosition < 22 && lastTile.Walkable && !(lastTile is Ladder) && !(lastTile is Bar))
             {
                 lastTile = TileHelper.Instance.GetTileWithPos(lastTile.XPosition, lastTile.YPosition + 1);
             }
@@ -408,7 +408,7 @@ namespace TileGame.Models
                         Tile BigTileUp1 = TileHelper.Instance.GetTile(this.XPosition + this.Width / 2, YPosition - 2);
                         // Climbs the ladder it stands on only if the tile two pixels above is
                         // passable, so it cannot climb into a ceiling.
-                        if (tile is Ladder && (BigTileUp1.Walkable || BigTileUp1 is Ladder || BigTileUp1 is Lost) && _currentDirection != Directions.down)
+                        if (tile is Ladder && (BigTileUp1.Walkable || BigTileUp1 is Ladder || BigTileUp1 is Bar) && _currentDirection != Directions.down)
                         {
                             XPosition = tile.XPosition * TileHelper.Instance.TileWidth;
 
@@ -532,7 +532,7 @@ namespace TileGame.Models
                     Tile leftlastTileBottom = TileHelper.Instance.GetTileWithPos(lastTileTop.XPosition - 1, lastTileTop.YPosition + 1);
                      
                     // Stepping onto a side ladder or bar is always an exit.
-                    if (leftlastTileTop is Ladder || leftlastTileTop is Lost )
+                    if (leftlastTileTop is Ladder || leftlastTileTop is Bar )
                     {
                         _nextIntersection = lastTileTop;
                         return true;
@@ -547,7 +547,7 @@ namespace TileGame.Models
                 {
                     Tile rightlastTileTop = TileHelper.Instance.GetTileWithPos(lastTileTop.XPosition + 1, lastTileTop.YPosition);
                     Tile rightlastTileBottom = TileHelper.Instance.GetTileWithPos(lastTileTop.XPosition + 1, lastTileTop.YPosition + 1);
-                    if (rightlastTileTop is Ladder || rightlastTileTop is Lost)
+                    if (rightlastTileTop is Ladder || rightlastTileTop is Bar)
                     {
                         _nextIntersection = lastTileTop;
                         return true;
@@ -608,7 +608,7 @@ namespace TileGame.Models
                 Tile lastBigTile = TileHelper.Instance.GetTileWithPos(tile.XPosition - 1, BigTile.YPosition);
 
                 // Bars are followed even though they are not walkable tiles.
-                while ((lasttile.XPosition > 0 && lasttile.Walkable) || lasttile is Lost)
+                while ((lasttile.XPosition > 0 && lasttile.Walkable) || lasttile is Bar)
                 {
                     // Max search range is target
                     if (_target.Tiles.Contains(lasttile))
@@ -621,7 +621,7 @@ namespace TileGame.Models
 
                     // An open floor tile below, not a ladder, marks the edge of a drop, so the
                     // search stops there.
-                    if (!(lasttile is Lost) && lastBigTile.Walkable && !(lastBigTile is Ladder))
+                    if (!(lasttile is Bar) && lastBigTile.Walkable && !(lastBigTile is Ladder))
                     {
                         break;
                     }
@@ -651,7 +651,7 @@ namespace TileGame.Models
                 Tile lasttile = TileHelper.Instance.GetTileWithPos(tile.XPosition + 1, tile.YPosition);
                 Tile lastBigTile = TileHelper.Instance.GetTileWithPos(tile.XPosition + 1, BigTile.YPosition);
 
-                while (lasttile.XPosition < TileHelper.Instance.NumTilesX - 1 && (lasttile.Walkable || lasttile is Lost))
+                while (lasttile.XPosition < TileHelper.Instance.NumTilesX - 1 && (lasttile.Walkable || lasttile is Bar))
                 {
                     // Max search range is target
                     if (_target.Tiles.Contains(lasttile))
@@ -662,7 +662,7 @@ namespace TileGame.Models
                     if (!upwards && lastBigTile is Ladder)
                         break;
 
-                    if (!(lasttile is Lost) && lastBigTile.Walkable && !(lastBigTile is Ladder))
+                    if (!(lasttile is Bar) && lastBigTile.Walkable && !(lastBigTile is Ladder))
                     {
                         break;
                     }
@@ -799,8 +799,8 @@ namespace TileGame.Models
                     this.ReverseXDir();
             }
 
-            bool lost = CheckLost(newposy);
-            if (lost)
+            bool onBar = CheckBar(newposy);
+            if (onBar)
             {
                 _hanging = true;
                 _hero.Hang();
@@ -864,11 +864,11 @@ namespace TileGame.Models
 
                     // Landing on a ladder top or a bar snaps up to the tile boundary instead of
                     // falling into it.
-                    if (bottomtile is Ladder || lost)
+                    if (bottomtile is Ladder || onBar)
                     {
                         newtiles = this.PositionOnTop(newtiles);
 
-                        if (lost)
+                        if (onBar)
                         {
                             _hanging = true;
                             _hero.Hang();
@@ -941,7 +941,7 @@ namespace TileGame.Models
             Tile lasttile = TileHelper.Instance.GetTileWithPos(tile.XPosition - 1, tile.YPosition);
             Tile lastBigTile = TileHelper.Instance.GetTileWithPos(tile.XPosition - 1, tile.YPosition + 1);
 
-            while ((lasttile.XPosition > 0 && lasttile.Walkable) || lasttile is Lost)
+            while ((lasttile.XPosition > 0 && lasttile.Walkable) || lasttile is Bar)
             {
                 // Max search range is target
                 if (_target.Tiles.Contains(lasttile))
@@ -954,7 +954,7 @@ namespace TileGame.Models
                 if (YPosition <= _target.YPosition && lastBigTile is Ladder)
                     break;
 
-                if (!(lasttile is Lost) && lastBigTile.Walkable && !(lastBigTile is Ladder))
+                if (!(lasttile is Bar) && lastBigTile.Walkable && !(lastBigTile is Ladder))
                 {
                     break;
                 }
@@ -986,7 +986,7 @@ namespace TileGame.Models
             Tile lasttile = TileHelper.Instance.GetTileWithPos(tile.XPosition + 1, tile.YPosition);
             Tile lastBigTile = TileHelper.Instance.GetTileWithPos(tile.XPosition + 1, tile.YPosition + 1);
 
-            while ((lasttile.XPosition < TileHelper.Instance.NumTilesX - 1 && lasttile.Walkable) || lasttile is Lost)
+            while ((lasttile.XPosition < TileHelper.Instance.NumTilesX - 1 && lasttile.Walkable) || lasttile is Bar)
             {
                 // Max search range is target
                 if (_target.Tiles.Contains(lasttile))
@@ -997,7 +997,7 @@ namespace TileGame.Models
                 if (YPosition <= _target.YPosition && lastBigTile is Ladder)
                     break;
 
-                if (!(lasttile is Lost) && lastBigTile.Walkable && !(lastBigTile is Ladder))
+                if (!(lasttile is Bar) && lastBigTile.Walkable && !(lastBigTile is Ladder))
                 {
                     break;
                 }
@@ -1050,7 +1050,7 @@ namespace TileGame.Models
             {
                 // Hanging within 5 pixels of a bar stops the fall unless it just let go on
                 // purpose.
-                if (newTileTop is Lost && !_ignoredLost)
+                if (newTileTop is Bar && !_ignoredBar)
                 {
                     if (YPosition - newTileTop.YPosition * TileHelper.Instance.TileHeight < 5)
                         return;
@@ -1110,21 +1110,21 @@ namespace TileGame.Models
         /// True when the head reaches a bar within 5 pixels of its top; leaving bars clears the
         /// let-go and hanging flags.
         /// </summary>
-        private bool CheckLost(int newposy)
+        private bool CheckBar(int newposy)
         {
-            Tile checkLost = TileHelper.Instance.GetTile(XPosition + this.Width / 2, newposy);
+            Tile checkBar = TileHelper.Instance.GetTile(XPosition + this.Width / 2, newposy);
 
-            if (checkLost is Lost)
+            if (checkBar is Bar)
             {
-                if (!_ignoredLost)
+                if (!_ignoredBar)
                 {
-                    if (YPosition - checkLost.YPosition * TileHelper.Instance.TileHeight < 5)
+                    if (YPosition - checkBar.YPosition * TileHelper.Instance.TileHeight < 5)
                         return true;
                 }
             }
             else
             {
-                _ignoredLost = false;
+                _ignoredBar = false;
                 _hanging = false;
             }
 

@@ -7,7 +7,7 @@ namespace TileGame.Models
 	using TileGame.Views;
 
 	/// <summary>
-	/// Hero movement driven by the keyboard: walking, ladder climbing, hanging from Lost tiles,
+	/// Hero movement driven by the keyboard: walking, ladder climbing, hanging from bars,
 	/// digging, falling and chest pickup.
 	/// </summary>
 	public class HeroClass :  BaseCharacter  
@@ -50,7 +50,7 @@ namespace TileGame.Models
 			DetectKeys(milliseconds);
 		}
 
-		bool _ignoredLost;
+		bool _ignoredBar;
 
 		bool _hanging;
 		bool _inClimb;
@@ -157,12 +157,12 @@ namespace TileGame.Models
 					}
 					else
 					{
-						// Down with no ladder below lets go of a Lost tile; _ignoredLost keeps the
+						// Down with no ladder below lets go of a bar; _ignoredBar keeps the
 						// hero from grabbing that same tile again at once.
 						if (this._hanging)
 						{
 							kh.ClearKeyPress(Key.Down);
-							this._ignoredLost = true;
+							this._ignoredBar = true;
 							_hero.StopHang();
 							Fall();
 						}
@@ -328,9 +328,9 @@ namespace TileGame.Models
 			_inClimb = false;
 			if (((InJump == false && feet.Walkable && (!(feet is Ladder)) && (!(feet.Full)) && (!(body is Ladder)))) || feet.Fake)
 			{
-				if (body is Lost && _ignoredLost == false)
+				if (body is Bar && _ignoredBar == false)
 				{
-					// Within 5 pixels of a Lost tile's top, the hero hangs there instead of
+					// Within 5 pixels of a bar's top, the hero hangs there instead of
 					// falling.
 					if (YPosition - body.YPosition * TileHelper.Instance.TileHeight < 5)
 					{
@@ -398,8 +398,8 @@ namespace TileGame.Models
 				}
 			}
 
-			bool islost = CheckLost(newposy);
-			if (islost)
+			bool onBar = CheckBar(newposy);
+			if (onBar)
 			{
 
 				_hanging = true;
@@ -481,8 +481,8 @@ namespace TileGame.Models
 				{
 					Tile lower = TileGame.Controllers.TileHelper.Instance.GetTile(this.XPosition + Width / 2, newposy + Height);
 					
-					// A fall ends on ladders and Lost tiles, which otherwise count as walkable.
-					if (lower is Ladder || islost)
+					// A fall ends on ladders and bars, which otherwise count as walkable.
+					if (lower is Ladder || onBar)
 					{
 						newtiles = PositionOnTop(newtiles);
 					}
@@ -504,13 +504,13 @@ namespace TileGame.Models
 			_hero.SetY(this.YPosition);
 		}
 
-		private bool CheckLost(int newposy)
+		private bool CheckBar(int newposy)
 		{
 
 			Tile tl = TileHelper.Instance.GetTile(this.XPosition + this.Width / 2, newposy);
-			if (tl is Lost)
+			if (tl is Bar)
 			{
-				if (_ignoredLost == false)
+				if (_ignoredBar == false)
 				{
 					if (YPosition - tl.YPosition * TileHelper.Instance.TileHeight < 5)
 					{
@@ -523,7 +523,7 @@ namespace TileGame.Models
 			}
 			else
 			{
-				_ignoredLost = false;
+				_ignoredBar = false;
 				_hanging = false;
 			}
 			return false;

@@ -40,7 +40,7 @@ namespace TileGame.Models
 
         private bool _smallFollow = false;
         private int _currentPathEl;
-        private bool _ignoredLost;
+        private bool _ignoredBar;
         private bool _hanging;
         private bool _inClimb;
         private bool _lastFacingLeft;
@@ -218,9 +218,9 @@ namespace TileGame.Models
                     _stoppedFast = false;
                     if (_hanging)
                     {
-                        // Letting go of a bar sets _ignoredLost, so CheckLost does not grab the
+                        // Letting go of a bar sets _ignoredBar, so CheckBar does not grab the
                         // same bar again on the way down.
-                        _ignoredLost = true;
+                        _ignoredBar = true;
                         _hero.StopHang();
                         Fall();
                     }
@@ -264,7 +264,7 @@ namespace TileGame.Models
                 // sideways.
                 if (YPosition > _target.YPosition && Math.Abs(XPosition - _target.XPosition) < 60)
                 {
-                    _ignoredLost = true;
+                    _ignoredBar = true;
                     Fall();
                 }
             }
@@ -394,9 +394,9 @@ namespace TileGame.Models
 
             // Runs on every move, so hanging is switched on or off by the tile at the head's new
             // position.
-            bool lost = CheckLost(newposy);
+            bool onBar = CheckBar(newposy);
 
-            if (lost)
+            if (onBar)
             {
                 _hanging = true;
                 _hero.Hang();
@@ -448,10 +448,10 @@ namespace TileGame.Models
                 {
                     Tile tile = TileHelper.Instance.GetTile(XPosition + Width / 2, newposy + Height);
                     // A fall ends at a ladder top or on a bar, snapped to the grid.
-                    if (tile is Ladder || lost)
+                    if (tile is Ladder || onBar)
                     {
                         newtiles = PositionOnTop(newtiles);
-                        if (lost)
+                        if (onBar)
                         {
                             _hanging = true;
                             _hero.Hang();
@@ -537,7 +537,7 @@ namespace TileGame.Models
             {
                 // An enemy within 5 pixels of a bar's top edge stays hanging unless it chose to
                 // let go.
-                if (above is Lost && !_ignoredLost)
+                if (above is Bar && !_ignoredBar)
                 {
                     int oneyaboveheight = above.YPosition * TileHelper.Instance.TileHeight;
                     if (YPosition - oneyaboveheight < 5)
@@ -579,22 +579,22 @@ namespace TileGame.Models
         }
 
 
-        private bool CheckLost(int newposy)
+        private bool CheckBar(int newposy)
         {
             Tile tilei = TileHelper.Instance.GetTile(XPosition + Width / 2, newposy);
 
-            if (tilei is Lost)
+            if (tilei is Bar)
             {
                 // The bar is ignored after letting go. The ignore flag is cleared only once the
-                // head leaves every Lost tile.
-                if (!_ignoredLost)
+                // head leaves every bar.
+                if (!_ignoredBar)
                 {
                     return true;
                 }
             }
             else
             {
-                _ignoredLost = false;
+                _ignoredBar = false;
                 _hanging = false;
             }
             return false;
@@ -618,9 +618,9 @@ namespace TileGame.Models
     /// <summary>
     /// A bar tile. It is walkable, so characters can pass through it and hang from it.
     /// </summary>
-    public class Lost : Tile
+    public class Bar : Tile
     {
-        public Lost()
+        public Bar()
         {
             this.Walkable = true;
         }
