@@ -515,7 +515,7 @@ namespace TileGame.Models
         /// Scans along the ladder in the climb direction for the first row where it can step off
         /// sideways; returns false if it reaches the top or bottom edge.
         /// </summary>
-        private bool LadderIntersecionLeftRight(bool checkLeft)
+        private bool LadderIntersectionLeftRight(bool checkLeft)
         {
             bool _yWestBlocker = false;
             Tile lastTileTop;
@@ -578,15 +578,15 @@ namespace TileGame.Models
             
             if (_target.XPosition < XPosition)
             {
-                if (this.LadderIntersecionLeftRight(true))
+                if (this.LadderIntersectionLeftRight(true))
                     return;
-                LadderIntersecionLeftRight(false);
+                LadderIntersectionLeftRight(false);
             }
             else
             {
-                if (this.LadderIntersecionLeftRight(false))
+                if (this.LadderIntersectionLeftRight(false))
                     return;
-                LadderIntersecionLeftRight(true);
+                LadderIntersectionLeftRight(true);
             }
         }
 

@@ -9,7 +9,7 @@ namespace TileGame.Models
 	{
 
 		private static readonly int _breakUntil = 100;
-		private static readonly int _StayBroken = 6000;
+		private static readonly int _stayBroken = 6000;
 		private static readonly int _restoreUntil = 6050;
 		private bool _finished;
 
@@ -42,7 +42,7 @@ namespace TileGame.Models
 			{
 				Restore();
 			}
-			else if (_effectCounter >= _StayBroken && !restored)
+			else if (_effectCounter >= _stayBroken && !restored)
 			{
 				restored = true;
 				_effect.GoToRestored();

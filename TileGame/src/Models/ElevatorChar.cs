@@ -57,27 +57,27 @@ namespace TileGame.Models
         {
             // GoingUp doubles as the direction flag for horizontal lifts, where true means moving
             // left.
-            double valocity = (milliseconds / 1000.0) * _speed;
+            double velocity = (milliseconds / 1000.0) * _speed;
             if (!_horizontal)
             {
                 if (_goingUp)
                 {
-                    MoveChar(0, -1, valocity);
+                    MoveChar(0, -1, velocity);
                 }
                 else
                 {
-                    MoveChar(0, 1, valocity);
+                    MoveChar(0, 1, velocity);
                 }
             }
             else
             {
                 if (_goingUp)
                 {
-                    MoveChar(-1, 0, valocity);
+                    MoveChar(-1, 0, velocity);
                 }
                 else
                 {
-                    MoveChar(1, 0, valocity);
+                    MoveChar(1, 0, velocity);
                 }
             }
         }

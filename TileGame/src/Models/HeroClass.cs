@@ -133,7 +133,7 @@ namespace TileGame.Models
 			{
 				if (!this.InJump)
 				{
-					if (this.CheckUpLaddder())
+					if (this.CheckUpLadder())
 					{
 						this._hanging = false;
 						hasmoved = true;
@@ -280,7 +280,7 @@ namespace TileGame.Models
 			}
 			this.MoveChar(0, 1, offset, true);
 		}
-		private bool CheckUpLaddder()
+		private bool CheckUpLadder()
 		{
 			
 			Tile ladderup = TileGame.Controllers.TileHelper.Instance.GetTile(this.XPosition + this.Width / 2, this.YPosition);

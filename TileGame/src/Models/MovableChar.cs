@@ -170,14 +170,14 @@ namespace TileGame.Models
                 return;
             }
             _jumpSpeed += _gravity;
-            double valocity = (milliseconds / 1000.0) * _jumpSpeed;
+            double velocity = (milliseconds / 1000.0) * _jumpSpeed;
 
             // The step is capped at one pixel under a tile height so a fast fall cannot skip over
             // a whole tile.
-            if (valocity > TileHelper.Instance.TileHeight - 1)
-                valocity = TileHelper.Instance.TileHeight - 1;
+            if (velocity > TileHelper.Instance.TileHeight - 1)
+                velocity = TileHelper.Instance.TileHeight - 1;
 
-            MoveChar(0, 1, valocity);
+            MoveChar(0, 1, velocity);
         }
     }
 }

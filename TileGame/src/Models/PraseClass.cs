@@ -34,7 +34,7 @@ namespace TileGame.Models
         private Directions _currentDirection;
         private Directions _blockedDirection;
         private Directions _dumbDirection;
-        private Tile _targerTile;
+        private Tile _targetTile;
         private Tile _grave;
         private int _graveWait;
 
@@ -605,7 +605,7 @@ namespace TileGame.Models
     {
         public Tile tile;
         public int Length;
-        public bool Intersecton;
+        public bool Intersection;
         public PathElement prev;
 
         public PathElement(Tile tile, Tile target)

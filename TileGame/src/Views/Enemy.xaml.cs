@@ -179,13 +179,13 @@ namespace TileGame.Views
             eat.Begin();
         }
 
-        /* Starts the dieing animation */
+        /* Starts the dying animation */
         public event System.EventHandler diedEvent;
         /// <summary>
         /// The side drawing is turned on its side and lowered by 50 pixels to show the enemy lying
         /// down.
         /// </summary>
-        public void Dye()
+        public void Die()
         {
             TransformGroup tg = new TransformGroup();
 
@@ -202,12 +202,12 @@ namespace TileGame.Views
 
             // The died event is raised 1.5 seconds later on a worker thread, not on the UI thread,
             // so handlers must dispatch any UI work themselves.
-            Thread thread = new Thread(new ThreadStart(DoDye));
+            Thread thread = new Thread(new ThreadStart(DoDie));
             thread.Start();         
         }
 
-        /* Animates the dieing of a character */
-        private void DoDye()
+        /* Animates the dying of a character */
+        private void DoDie()
         {
             Thread.Sleep(1500);
             if (diedEvent != null)

@@ -15,7 +15,7 @@ namespace TileGame.Views
         /// </summary>
         void Collect();
         event EventHandler collectedEvent;
-        void Dye();
+        void Die();
         event EventHandler diedEvent;
     }
 }
