@@ -469,9 +469,9 @@ namespace TileGame.Controllers
             chest.Tiles[0].Characters.Remove(chest);
         }
 
-        internal void PositionChest(Chest chest, int p, int p_3)
+        internal void PositionChest(Chest chest, int xTile, int yTile)
         {
-            chest.Position(p, p_3);
+            chest.Position(xTile, yTile);
             foreach (Tile t in chest.Tiles)
             {
                 t.Characters.Add(chest);

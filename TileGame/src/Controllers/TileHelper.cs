@@ -189,9 +189,9 @@ namespace TileGame.Controllers
             _tiles = new Tile[NumTilesX, NumTilesY];
         }
 
-        internal void ChangeTile(Ladder lad, int p, int p_3)
+        internal void ChangeTile(Ladder lad, int xPos, int yPos)
         {
-            _tiles[p, p_3] = lad;
+            _tiles[xPos, yPos] = lad;
         }
     }
 }

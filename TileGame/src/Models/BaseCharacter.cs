@@ -80,10 +80,10 @@ namespace TileGame.Models
         /// Arguments are tile indices converted to pixels; the tile list is assigned directly, with
         /// no registration on the tiles.
         /// </summary>
-        internal void Position(int p, int p_2)
+        internal void Position(int xTile, int yTile)
         {
-            XPosition = p * TileHelper.Instance.TileWidth;
-            YPosition = p_2 * TileHelper.Instance.TileHeight;
+            XPosition = xTile * TileHelper.Instance.TileWidth;
+            YPosition = yTile * TileHelper.Instance.TileHeight;
 
             _tiles = TileHelper.Instance.GetTiles(this, XPosition, YPosition);
         }
