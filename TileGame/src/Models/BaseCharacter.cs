@@ -22,7 +22,7 @@ namespace TileGame.Models
         private int _height;
         private int _width;
 
-        protected ICharacter _hero;
+        protected ICharacter _view;
 
         private int _xPosition;
         private int _yPosition;
@@ -52,7 +52,7 @@ namespace TileGame.Models
 
         public bool Passable { get { return _passable; } set { _passable = value; } }
 
-        public ICharacter View { get { return _hero; } }
+        public ICharacter View { get { return _view; } }
 
         public int Speed { get { return _speed; } set { _speed = value; } }
 
@@ -67,13 +67,13 @@ namespace TileGame.Models
         /// <summary>
         /// Actualiza la posición del personaje y cambia su posición en la capa de imagen del panel de juego
         /// </summary>
-        public int XPosition { get { return _xPosition; } set { _xPosition = value; _hero.SetX(_xPosition); } }
+        public int XPosition { get { return _xPosition; } set { _xPosition = value; _view.SetX(_xPosition); } }
 
-        public int YPosition { get { return _yPosition; } set { _yPosition = value; _hero.SetY(_yPosition); } }
+        public int YPosition { get { return _yPosition; } set { _yPosition = value; _view.SetY(_yPosition); } }
 
-        public BaseCharacter(ICharacter hero)
+        public BaseCharacter(ICharacter view)
         {
-            _hero = hero;
+            _view = view;
         }
 
         /// <summary>

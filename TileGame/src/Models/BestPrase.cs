@@ -133,7 +133,7 @@ namespace TileGame.Models
                     // pixels, e.g. hole row 10 with 24 px tiles puts it at Y 216.
                     YPosition = (_grave.YPosition - 1) * TileHelper.Instance.TileHeight;
                     _graveWait = 0;
-                    _hero.StopJump();
+                    _view.StopJump();
                     _nextIntersection = null;
                     // Plans from the new height before the sideways step so the route starts from
                     // the floor level just reached.
@@ -185,11 +185,11 @@ namespace TileGame.Models
                 // Horizontal input is ignored while falling; the fall below moves only vertically.
                 if (!InJump)
                 {
-                    _hero.TurnLeft();
+                    _view.TurnLeft();
                     if (!_hanging)
-                        _hero.Walk();
+                        _view.Walk();
                     else
-                        _hero.DoHang();
+                        _view.DoHang();
 
                     this.MoveChar(-1, 0, offset, false);
 
@@ -205,11 +205,11 @@ namespace TileGame.Models
 
                 if (!InJump)
                 {
-                    _hero.TurnRight();
+                    _view.TurnRight();
                     if (!_hanging)
-                        _hero.Walk();
+                        _view.Walk();
                     else
-                        _hero.DoHang();
+                        _view.DoHang();
 
                     this.MoveChar(1, 0, offset, false);
                 }
@@ -221,8 +221,8 @@ namespace TileGame.Models
                 _stoppedFast = false;
                 walking = true;
 
-                _hero.TurnBack();
-                _hero.Climb();
+                _view.TurnBack();
+                _view.Climb();
                 this.MoveChar(0, -1, offset, false);
             }
 
@@ -231,8 +231,8 @@ namespace TileGame.Models
                 _stoppedFast = false;
                 walking = true;
 
-                _hero.TurnBack();
-                _hero.Climb();
+                _view.TurnBack();
+                _view.Climb();
                 this.MoveChar(0, 1, offset, false);
             }
 
@@ -240,7 +240,7 @@ namespace TileGame.Models
             if (InJump)
             {
                 _stoppedFast = false;
-                _hero.Stop();
+                _view.Stop();
                 this.DoJump(milliseconds);
             }
         }
@@ -303,7 +303,7 @@ namespace TileGame.Models
                     // Set so Fall and CheckBar do not immediately grab the same bar again while
                     // dropping.
                     _ignoredBar = true;
-                    _hero.StopHang();
+                    _view.StopHang();
                     Fall();
                 }
             }
@@ -803,7 +803,7 @@ namespace TileGame.Models
             if (onBar)
             {
                 _hanging = true;
-                _hero.Hang();
+                _view.Hang();
             }
             else
             {
@@ -871,7 +871,7 @@ namespace TileGame.Models
                         if (onBar)
                         {
                             _hanging = true;
-                            _hero.Hang();
+                            _view.Hang();
                         }
 
                     }
@@ -888,14 +888,14 @@ namespace TileGame.Models
                 else
                 {
                     newtiles = this.PositionOnTop(newtiles);
-                    _hero.StopJump();
+                    _view.StopJump();
                 }
             }
 
 
             this.ExchangeTiles(TileHelper.Instance.GetTiles(this, XPosition, YPosition));
-            _hero.SetX(XPosition);
-            _hero.SetY(YPosition);
+            _view.SetX(XPosition);
+            _view.SetY(YPosition);
         }
 
         /// <summary>
@@ -1062,7 +1062,7 @@ namespace TileGame.Models
                 XPosition = newFallDownTilePos.XPosition * TileHelper.Instance.TileHeight;
 
                 InJump = true;
-                _hero.Jump();
+                _view.Jump();
             }
 
 
@@ -1071,7 +1071,7 @@ namespace TileGame.Models
         private List<Tile> PositionOnTop(List<Tile> newtiles)
         {
             InJump = false;
-            _hero.StopJump();
+            _view.StopJump();
 
             // Rounds up to the next tile row, e.g. Y 50 with 24 px tiles gives 72.
             double div = (double)YPosition / (double)TileHelper.Instance.TileHeight;

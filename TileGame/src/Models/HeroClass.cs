@@ -99,14 +99,14 @@ namespace TileGame.Models
 				// still attempted.
 				if (!_inClimb && !InJump)
 				{
-					_hero.TurnLeft();
+					_view.TurnLeft();
 					if (!_hanging)
 					{
-						_hero.Walk();
+						_view.Walk();
 					}
 					else
 					{
-						_hero.DoHang();
+						_view.DoHang();
 					}
 				}
 				this.MoveChar(-1, 0, offset, false);
@@ -117,14 +117,14 @@ namespace TileGame.Models
 				_lastFacingLeft = false;
 				if (!_inClimb && !InJump)
 				{
-					_hero.TurnRight();
+					_view.TurnRight();
 					if (!_hanging)
 					{
-						_hero.Walk();
+						_view.Walk();
 					}
 					else
 					{
-						_hero.DoHang();
+						_view.DoHang();
 					}
 				}
 				this.MoveChar(1, 0, offset, false);
@@ -138,8 +138,8 @@ namespace TileGame.Models
 						this._hanging = false;
 						hasmoved = true;
 
-						_hero.TurnBack();
-						_hero.Climb();
+						_view.TurnBack();
+						_view.Climb();
 						this.MoveChar(0, -1, offset, false);
 					}
 				}
@@ -151,8 +151,8 @@ namespace TileGame.Models
 					if (this.CheckDownLadder())
 					{
 						hasmoved = true;
-						_hero.TurnBack();
-						_hero.Climb();
+						_view.TurnBack();
+						_view.Climb();
 						this.MoveChar(0, 1, offset, false);
 					}
 					else
@@ -163,7 +163,7 @@ namespace TileGame.Models
 						{
 							kh.ClearKeyPress(Key.Down);
 							this._ignoredBar = true;
-							_hero.StopHang();
+							_view.StopHang();
 							Fall();
 						}
 					}
@@ -171,15 +171,15 @@ namespace TileGame.Models
 			}
 			if (this.InJump)
 			{
-				_hero.Stop();
+				_view.Stop();
 				DoJump(millisecs);
 			}
 			// With no input this frame, every running animation is halted.
 			if (!hasmoved)
 			{
-				_hero.Stop();
-				_hero.ClimbStop();
-				_hero.StopHang();
+				_view.Stop();
+				_view.ClimbStop();
+				_view.StopHang();
 			}
 		}
 
@@ -257,11 +257,11 @@ namespace TileGame.Models
 			}
 			if (this._lastFacingLeft)
 			{
-				_hero.TurnLeft();
+				_view.TurnLeft();
 			}
 			else
 			{
-				_hero.TurnRight();
+				_view.TurnRight();
 			}
 			this._inClimb = false;
 			// No ladder below, so the hero may start falling here.
@@ -297,11 +297,11 @@ namespace TileGame.Models
 			}
 			if (this._lastFacingLeft)
 			{
-				_hero.TurnLeft();
+				_view.TurnLeft();
 			}
 			else
 			{
-				_hero.TurnRight();
+				_view.TurnRight();
 			}
 			this._inClimb = false;
 			return false;
@@ -338,7 +338,7 @@ namespace TileGame.Models
 					}
 				}
 				InJump = true;
-				_hero.Jump();
+				_view.Jump();
 			}
 		}
 		private void MoveChar(int xDir, int yDir, double offset, bool jump)
@@ -366,7 +366,7 @@ namespace TileGame.Models
 			{
 				newposy = (TileHelper.Instance.NumTilesY-1)*TileHelper.Instance.TileHeight-1;
 				InJump = false;
-				_hero.StopJump();
+				_view.StopJump();
 			}
 
 			List <Tile> newtiles= TileGame.Controllers.TileHelper.Instance.GetTiles(this, newposx, newposy);
@@ -403,11 +403,11 @@ namespace TileGame.Models
 			{
 
 				_hanging = true;
-				_hero.Hang();
+				_view.Hang();
 			}
 			else
 			{
-				_hero.StopHang();
+				_view.StopHang();
 				_hanging = false;
 
 			}
@@ -494,14 +494,14 @@ namespace TileGame.Models
 				else
 				{
 					newtiles = PositionOnTop(newtiles);
-					_hero.StopJump();
+					_view.StopJump();
 				}
 			}
 			// Re-registers the hero with the tiles he now occupies, so collision and dig checks
 			// see the current position.
 			this.ExchangeTiles(TileHelper.Instance.GetTiles(this, this.XPosition, this.YPosition));
-			_hero.SetX(this.XPosition);
-			_hero.SetY(this.YPosition);
+			_view.SetX(this.XPosition);
+			_view.SetY(this.YPosition);
 		}
 
 		private bool CheckBar(int newposy)
@@ -515,7 +515,7 @@ namespace TileGame.Models
 					if (YPosition - tl.YPosition * TileHelper.Instance.TileHeight < 5)
 					{
 						_hanging = true;
-						_hero.Hang();
+						_view.Hang();
 						return true;
 					}
 				}
@@ -532,7 +532,7 @@ namespace TileGame.Models
 		private List<Tile> PositionOnTop(List<Tile> newtiles)
 		{
 			InJump = false;
-			_hero.StopJump();
+			_view.StopJump();
 			// Rounds y up to the next tile boundary so the hero rests exactly on the row.
 			double k = (double)this.YPosition / (double)TileGame.Controllers.TileHelper.Instance.TileHeight;
 			int t = (int)System.Math.Ceiling(k);

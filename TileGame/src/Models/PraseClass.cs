@@ -133,7 +133,7 @@ namespace TileGame.Models
                     // Puts the enemy one tile row above the hole.
                     YPosition = (_grave.YPosition - 1) * TileHelper.Instance.TileHeight;
                     _graveWait = 0;
-                    _hero.StopJump();
+                    _view.StopJump();
                     // Climbs out on the side facing the target. Example: hole column 5, TileWidth
                     // 32, Width 24: left side gives 5*32-24 = 136, right side gives 6*32 = 192.
                     if (XPosition > _target.XPosition)
@@ -173,14 +173,14 @@ namespace TileGame.Models
                     // sideways off a ladder or through the air.
                     if (!_inClimb && !InJump)
                     {
-                        _hero.TurnLeft();
+                        _view.TurnLeft();
                         if (!_hanging)
                         {
-                            _hero.Walk();
+                            _view.Walk();
                         }
                         else
                         {
-                            _hero.DoHang();
+                            _view.DoHang();
                         }
                         MoveChar(-1, 0, offset, false);
                     }
@@ -191,14 +191,14 @@ namespace TileGame.Models
                     _lastFacingLeft = false;
                     if (!_inClimb && !InJump)
                     {
-                        _hero.TurnRight();
+                        _view.TurnRight();
                         if (!_hanging)
                         {
-                            _hero.Walk();
+                            _view.Walk();
                         }
                         else
                         {
-                            _hero.DoHang();
+                            _view.DoHang();
                         }
                         MoveChar(1, 0, offset, false);
                     }
@@ -208,8 +208,8 @@ namespace TileGame.Models
                 {
                     _stoppedFast = false;
                     walk = true;
-                    _hero.TurnBack();
-                    _hero.Climb();
+                    _view.TurnBack();
+                    _view.Climb();
                     MoveChar(0, -1, offset, false);
                 }
 
@@ -221,14 +221,14 @@ namespace TileGame.Models
                         // Letting go of a bar sets _ignoredBar, so CheckBar does not grab the
                         // same bar again on the way down.
                         _ignoredBar = true;
-                        _hero.StopHang();
+                        _view.StopHang();
                         Fall();
                     }
                     else
                     {
                         walk = true;
-                        _hero.TurnBack();
-                        _hero.Climb();
+                        _view.TurnBack();
+                        _view.Climb();
                         MoveChar(0, 1, offset, false);
                     }
                 }
@@ -238,7 +238,7 @@ namespace TileGame.Models
                 if (InJump)
                 {
                     _stoppedFast = false;
-                    _hero.Stop();
+                    _view.Stop();
                     DoJump(milliseconds);
                 }
             }
@@ -399,7 +399,7 @@ namespace TileGame.Models
             if (onBar)
             {
                 _hanging = true;
-                _hero.Hang();
+                _view.Hang();
             }
             else
             {
@@ -454,7 +454,7 @@ namespace TileGame.Models
                         if (onBar)
                         {
                             _hanging = true;
-                            _hero.Hang();
+                            _view.Hang();
                         }
                     }
                     else
@@ -474,12 +474,12 @@ namespace TileGame.Models
                 else
                 {
                     newtiles = PositionOnTop(newtiles);
-                    _hero.StopJump();
+                    _view.StopJump();
                 }
             }
             ExchangeTiles(TileHelper.Instance.GetTiles(this, XPosition, YPosition));
-            _hero.SetX(XPosition);
-            _hero.SetY(YPosition);
+            _view.SetX(XPosition);
+            _view.SetY(YPosition);
         }
 
         /// <summary>
@@ -546,13 +546,13 @@ namespace TileGame.Models
                     }
                 }
                 InJump = true;
-                _hero.Jump();
+                _view.Jump();
             }
         }
         private List<Tile> PositionOnTop(List<Tile> newtiles)
         {
             InJump = false;
-            _hero.StopJump();
+            _view.StopJump();
             // Moves down to the next grid row. Example: YPosition 70, TileHeight 32: 70/32 = 2.19,
             // rounded up to 3, giving 96. A Y value already on the grid stays where it is.
             double d = (double)YPosition / (double)TileHelper.Instance.TileHeight;
