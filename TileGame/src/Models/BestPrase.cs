@@ -361,29 +361,29 @@ namespace TileGame.Models
             }
 
             Tile tile = TileHelper.Instance.GetTile(this.XPosition + this.Width / 2, YPosition);
-            Tile BigTile = TileHelper.Instance.GetTile(this.XPosition + this.Width / 2, YPosition + Height + 1);
+            Tile tileBelow = TileHelper.Instance.GetTile(this.XPosition + this.Width / 2, YPosition + Height + 1);
 
-            Directions possiblecurrentdirection;
+            Directions previousDirection;
 
             // Target is higher: a ladder reachable sideways is preferred; failing that, climb a
             // ladder underfoot, then go down one below, then any route.
             if (_target.YPosition < YPosition)
             {
-                possiblecurrentdirection = _currentDirection;
+                previousDirection = _currentDirection;
                 FindNextLadderAndDirection(false, true);
 
                 if (!(_nextIntersection is Ladder))
                 {
                     // Does not turn straight back up if the last move was down, which avoids
                     // bouncing on a ladder.
-                    if (tile is Ladder && possiblecurrentdirection != Directions.down)
+                    if (tile is Ladder && previousDirection != Directions.down)
                     {
                         XPosition = tile.XPosition * TileHelper.Instance.TileWidth;
 
                         _currentDirection = Directions.up;
                         FindLadderIntersection();
                     }
-                    else if (BigTile is Ladder && possiblecurrentdirection != Directions.up)
+                    else if (tileBelow is Ladder && previousDirection != Directions.up)
                     {
                         // Snaps to the ladder column so the climb stays centred on it.
                         XPosition = tile.XPosition * TileHelper.Instance.TileWidth;
@@ -405,10 +405,10 @@ namespace TileGame.Models
 
                     if (!xWestBlocker && !xEastBlocker)
                     {
-                        Tile BigTileUp1 = TileHelper.Instance.GetTile(this.XPosition + this.Width / 2, YPosition - 2);
+                        Tile tileAbove = TileHelper.Instance.GetTile(this.XPosition + this.Width / 2, YPosition - 2);
                         // Climbs the ladder it stands on only if the tile two pixels above is
                         // passable, so it cannot climb into a ceiling.
-                        if (tile is Ladder && (BigTileUp1.Walkable || BigTileUp1 is Ladder || BigTileUp1 is Bar) && _currentDirection != Directions.down)
+                        if (tile is Ladder && (tileAbove.Walkable || tileAbove is Ladder || tileAbove is Bar) && _currentDirection != Directions.down)
                         {
                             XPosition = tile.XPosition * TileHelper.Instance.TileWidth;
 
@@ -424,7 +424,7 @@ namespace TileGame.Models
             {
                 // Target is level or lower: plans a horizontal run first, then decides whether a
                 // ladder beats it.
-                possiblecurrentdirection = _currentDirection;
+                previousDirection = _currentDirection;
                 FindNextLadderAndDirection(false, false);
 
                 // Assumes FindNextLadderAndDirection set an intersection; the next line reads it
@@ -443,14 +443,14 @@ namespace TileGame.Models
 
                 if (!(NextTileDown is Ladder) && !noway)
                 {
-                    if (BigTile is Ladder && possiblecurrentdirection != Directions.up)
+                    if (tileBelow is Ladder && previousDirection != Directions.up)
                     {
                         XPosition = tile.XPosition * TileHelper.Instance.TileWidth;
                         
                         _currentDirection = Directions.down;
                         FindLadderIntersection();
                     }
-                    else if (tile is Ladder && possiblecurrentdirection != Directions.down)
+                    else if (tile is Ladder && previousDirection != Directions.down)
                     {
                         XPosition = tile.XPosition * TileHelper.Instance.TileWidth;
                         
@@ -469,7 +469,7 @@ namespace TileGame.Models
                     if (!xWestBlocker && !xEastBlocker)
                     {
                         // Going down is allowed onto any walkable tile below, not only a ladder.
-                        if (BigTile.Walkable && possiblecurrentdirection != Directions.up)
+                        if (tileBelow.Walkable && previousDirection != Directions.up)
                         {
                             XPosition = tile.XPosition * TileHelper.Instance.TileWidth;
                             
@@ -598,14 +598,14 @@ namespace TileGame.Models
         private void FindNextLadderAndDirection(bool switched, bool upwards)
         {
             Tile tile = TileHelper.Instance.GetTile(this.XPosition + this.Width / 2, YPosition);
-            Tile BigTile = TileHelper.Instance.GetTile(this.XPosition + this.Width / 2, YPosition + Height + 1);
+            Tile tileBelow = TileHelper.Instance.GetTile(this.XPosition + this.Width / 2, YPosition + Height + 1);
 
             // switched flips the search side; it is only set by the recursive retry after hitting
             // a wall.
             if (((_target.XPosition <= XPosition && !switched) || (_target.XPosition >= XPosition && switched != false)) && tile.XPosition > 0)
             {
                 Tile lasttile = TileHelper.Instance.GetTileWithPos(tile.XPosition - 1, tile.YPosition);
-                Tile lastBigTile = TileHelper.Instance.GetTileWithPos(tile.XPosition - 1, BigTile.YPosition);
+                Tile lastTileBelow = TileHelper.Instance.GetTileWithPos(tile.XPosition - 1, tileBelow.YPosition);
 
                 // Bars are followed even though they are not walkable tiles.
                 while ((lasttile.XPosition > 0 && lasttile.Walkable) || lasttile is Bar)
@@ -616,18 +616,18 @@ namespace TileGame.Models
 
                     if (upwards && lasttile is Ladder)
                         break;
-                    if (!upwards && lastBigTile is Ladder)
+                    if (!upwards && lastTileBelow is Ladder)
                         break;
 
                     // An open floor tile below, not a ladder, marks the edge of a drop, so the
                     // search stops there.
-                    if (!(lasttile is Bar) && lastBigTile.Walkable && !(lastBigTile is Ladder))
+                    if (!(lasttile is Bar) && lastTileBelow.Walkable && !(lastTileBelow is Ladder))
                     {
                         break;
                     }
 
                     lasttile = TileHelper.Instance.GetTileWithPos(lasttile.XPosition - 1, lasttile.YPosition);
-                    lastBigTile = TileHelper.Instance.GetTileWithPos(lastBigTile.XPosition - 1, lastBigTile.YPosition);
+                    lastTileBelow = TileHelper.Instance.GetTileWithPos(lastTileBelow.XPosition - 1, lastTileBelow.YPosition);
 
                 }
 
@@ -649,7 +649,7 @@ namespace TileGame.Models
             else if (tile.XPosition < TileHelper.Instance.NumTilesX - 1)
             {
                 Tile lasttile = TileHelper.Instance.GetTileWithPos(tile.XPosition + 1, tile.YPosition);
-                Tile lastBigTile = TileHelper.Instance.GetTileWithPos(tile.XPosition + 1, BigTile.YPosition);
+                Tile lastTileBelow = TileHelper.Instance.GetTileWithPos(tile.XPosition + 1, tileBelow.YPosition);
 
                 while (lasttile.XPosition < TileHelper.Instance.NumTilesX - 1 && (lasttile.Walkable || lasttile is Bar))
                 {
@@ -659,17 +659,17 @@ namespace TileGame.Models
 
                     if (upwards && lasttile is Ladder)
                         break;
-                    if (!upwards && lastBigTile is Ladder)
+                    if (!upwards && lastTileBelow is Ladder)
                         break;
 
-                    if (!(lasttile is Bar) && lastBigTile.Walkable && !(lastBigTile is Ladder))
+                    if (!(lasttile is Bar) && lastTileBelow.Walkable && !(lastTileBelow is Ladder))
                     {
                         break;
                     }
 
                     
                     lasttile = TileHelper.Instance.GetTileWithPos(lasttile.XPosition + 1, lasttile.YPosition);
-                    lastBigTile = TileHelper.Instance.GetTileWithPos(lastBigTile.XPosition + 1, lastBigTile.YPosition);
+                    lastTileBelow = TileHelper.Instance.GetTileWithPos(lastTileBelow.XPosition + 1, lastTileBelow.YPosition);
                 }
 
                 if (!lasttile.Walkable && !switched)
@@ -828,8 +828,8 @@ namespace TileGame.Models
                         {
                             Tile bottomtile = TileHelper.Instance.GetTile(XPosition + Width / 2, newposy + Height);
 
-                            Ladder BigTile = bottomtile as Ladder;
-                            if (BigTile == null)
+                            Ladder ladder = bottomtile as Ladder;
+                            if (ladder == null)
                             {
                                 _inClimb = false;
                                 Fall();
@@ -840,8 +840,8 @@ namespace TileGame.Models
                     {
                         Tile bottomtile = TileHelper.Instance.GetTile(XPosition + Width / 2, newposy + Height);
 
-                        Ladder BigTile = bottomtile as Ladder;
-                        if (BigTile == null)
+                        Ladder ladder = bottomtile as Ladder;
+                        if (ladder == null)
                         {
                             _inClimb = false;
                             Fall();
@@ -939,7 +939,7 @@ namespace TileGame.Models
                 return;
 
             Tile lasttile = TileHelper.Instance.GetTileWithPos(tile.XPosition - 1, tile.YPosition);
-            Tile lastBigTile = TileHelper.Instance.GetTileWithPos(tile.XPosition - 1, tile.YPosition + 1);
+            Tile lastTileBelow = TileHelper.Instance.GetTileWithPos(tile.XPosition - 1, tile.YPosition + 1);
 
             while ((lasttile.XPosition > 0 && lasttile.Walkable) || lasttile is Bar)
             {
@@ -951,16 +951,16 @@ namespace TileGame.Models
                 // height, going down uses foot height.
                 if (YPosition >= _target.YPosition && lasttile is Ladder)
                     break;
-                if (YPosition <= _target.YPosition && lastBigTile is Ladder)
+                if (YPosition <= _target.YPosition && lastTileBelow is Ladder)
                     break;
 
-                if (!(lasttile is Bar) && lastBigTile.Walkable && !(lastBigTile is Ladder))
+                if (!(lasttile is Bar) && lastTileBelow.Walkable && !(lastTileBelow is Ladder))
                 {
                     break;
                 }
 
                 lasttile = TileHelper.Instance.GetTileWithPos(lasttile.XPosition - 1, lasttile.YPosition);
-                lastBigTile = TileHelper.Instance.GetTileWithPos(lastBigTile.XPosition - 1, lastBigTile.YPosition);
+                lastTileBelow = TileHelper.Instance.GetTileWithPos(lastTileBelow.XPosition - 1, lastTileBelow.YPosition);
 
             }
 
@@ -984,7 +984,7 @@ namespace TileGame.Models
                 return;
 
             Tile lasttile = TileHelper.Instance.GetTileWithPos(tile.XPosition + 1, tile.YPosition);
-            Tile lastBigTile = TileHelper.Instance.GetTileWithPos(tile.XPosition + 1, tile.YPosition + 1);
+            Tile lastTileBelow = TileHelper.Instance.GetTileWithPos(tile.XPosition + 1, tile.YPosition + 1);
 
             while ((lasttile.XPosition < TileHelper.Instance.NumTilesX - 1 && lasttile.Walkable) || lasttile is Bar)
             {
@@ -994,16 +994,16 @@ namespace TileGame.Models
 
                 if (YPosition >= _target.YPosition && lasttile is Ladder)
                     break;
-                if (YPosition <= _target.YPosition && lastBigTile is Ladder)
+                if (YPosition <= _target.YPosition && lastTileBelow is Ladder)
                     break;
 
-                if (!(lasttile is Bar) && lastBigTile.Walkable && !(lastBigTile is Ladder))
+                if (!(lasttile is Bar) && lastTileBelow.Walkable && !(lastTileBelow is Ladder))
                 {
                     break;
                 }
 
                 lasttile = TileHelper.Instance.GetTileWithPos(lasttile.XPosition + 1, lasttile.YPosition);
-                lastBigTile = TileHelper.Instance.GetTileWithPos(lastBigTile.XPosition + 1, lastBigTile.YPosition);
+                lastTileBelow = TileHelper.Instance.GetTileWithPos(lastTileBelow.XPosition + 1, lastTileBelow.YPosition);
 
 
             }
