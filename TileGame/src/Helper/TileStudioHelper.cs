@@ -12,7 +12,7 @@ namespace TileGame.Helper
     public class TileStudioHelper
     {
         TileStudioProject proj;
-        TileGame.Controllers.TileHelper tileHelper;
+        TileHelper tileHelper;
         Canvas currentCanvas = new Canvas();
         string imagePath;
         public void Initialize(Stream stream,string imagePath)
@@ -20,9 +20,9 @@ namespace TileGame.Helper
             XmlSerializer ser = new XmlSerializer(typeof(TileStudioProject));
             proj = (TileStudioProject)ser.Deserialize(stream);
             this.imagePath = imagePath;
-            tileHelper = TileGame.Controllers.TileHelper.Instance;
+            tileHelper = TileHelper.Instance;
         }
-        public TileGame.Controllers.TileHelper TileHelp {
+        public TileHelper TileHelp {
             get {
                 return tileHelper;
             }

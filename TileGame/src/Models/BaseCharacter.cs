@@ -35,17 +35,14 @@ namespace TileGame.Models
         /// </summary>
         public void ExchangeTiles(List<Tile> newtiles)
         {
-            Tile oldTile;
             foreach (Tile t in _tiles)
             {
-                oldTile = t;
-                oldTile.Characters.Remove(this);
+                t.Characters.Remove(this);
             }
             _tiles.Clear();
             foreach (Tile t in newtiles)
             {
-                oldTile = t;
-                oldTile.Characters.Add(this);
+                t.Characters.Add(this);
             }
             _tiles = newtiles;
         }

@@ -1074,7 +1074,7 @@ namespace TileGame.Models
             _view.StopJump();
 
             // Rounds up to the next tile row, e.g. Y 50 with 24 px tiles gives 72.
-            double div = (double)YPosition / (double)TileHelper.Instance.TileHeight;
+            double div = (double)YPosition / TileHelper.Instance.TileHeight;
             int newposy = (int)Math.Ceiling(div);
 
             YPosition = newposy * TileHelper.Instance.TileHeight;

@@ -21,7 +21,7 @@ namespace TileGame.Models
 		}
 		public override void DoCollisions()
 		{
-			TileGame.Controllers.GameController g = TileGame.Controllers.GameController.Instance;
+			GameController g = GameController.Instance;
 			System.Windows.Rect myrect = View.GetRectangle();
 			foreach (Tile t in Tiles)
 			{
@@ -29,8 +29,7 @@ namespace TileGame.Models
 				// Characters list while it is being iterated.
 				for (int i = t.Characters.Count-1; i >=0 ;i--)
 				{
-					object ch = t.Characters[i];
-					Chest c = ch as Chest;
+					Chest c = t.Characters[i] as Chest;
 					if (c != null)
 					{
 						System.Windows.Rect r = c.View.GetRectangle();
@@ -70,7 +69,7 @@ namespace TileGame.Models
 		protected virtual void DetectKeys(int millisecs)
 		{
 			// Distance for this frame, in pixels: for example 40 ms at Speed 100 gives 4.0.
-			double offset = ((double)millisecs / 1000.0) *this.Speed;
+			double offset = (millisecs / 1000.0) * this.Speed;
 			KeyHelper kh = KeyHelper.Instance;
 			bool hasmoved = false;
 			if (kh.IsKeyPressed(Key.X))
@@ -187,7 +186,7 @@ namespace TileGame.Models
 		{
 			// Tile just under the hero's centre; the dig targets its right neighbour, and the
 			// bound check keeps it inside the map.
-			Tile tile = TileGame.Controllers.TileHelper.Instance.GetTile(this.XPosition + this.Width / 2, this.YPosition + this.Height + 1);
+			Tile tile = TileHelper.Instance.GetTile(this.XPosition + this.Width / 2, this.YPosition + this.Height + 1);
 			if (tile.XPosition < TileHelper.Instance.NumTilesX - 1)
 			{
 				Tile tile2 = TileHelper.Instance.GetTileWithPos(tile.XPosition + 1, tile.YPosition);
@@ -217,7 +216,7 @@ namespace TileGame.Models
 		private void DoLeftDig()
 		{
 			// Mirror of DoRightDig; column 0 has no left neighbour.
-			Tile tile = TileGame.Controllers.TileHelper.Instance.GetTile(this.XPosition + this.Width / 2, this.YPosition + this.Height + 1);
+			Tile tile = TileHelper.Instance.GetTile(this.XPosition + this.Width / 2, this.YPosition + this.Height + 1);
 			if (tile.XPosition > 0)
 			{
 				Tile tile2 = TileHelper.Instance.GetTileWithPos(tile.XPosition - 1, tile.YPosition);
@@ -240,8 +239,8 @@ namespace TileGame.Models
 
 		private bool CheckDownLadder()
 		{
-			Tile ladderdown = TileGame.Controllers.TileHelper.Instance.GetTile(this.XPosition + this.Width / 2, this.YPosition);
-			Tile ladderup = TileGame.Controllers.TileHelper.Instance.GetTile(this.XPosition + this.Width / 2, this.YPosition + this.Height+1);
+			Tile ladderdown = TileHelper.Instance.GetTile(this.XPosition + this.Width / 2, this.YPosition);
+			Tile ladderup = TileHelper.Instance.GetTile(this.XPosition + this.Width / 2, this.YPosition + this.Height+1);
 
 			// ladderup is the tile under the feet, ladderdown the tile at head height.
 			if ((ladderup is Ladder) || ladderup.Walkable)
@@ -250,8 +249,8 @@ namespace TileGame.Models
 				{
 					// Centres the hero on a column: centre x 50 with TileWidth 24 gives column 2,
 					// so XPosition becomes 48.
-					int x = (int)System.Math.Floor((double)((this.XPosition + this.Width / 2) / TileGame.Controllers.TileHelper.Instance.TileWidth));
-					this.XPosition = x * TileGame.Controllers.TileHelper.Instance.TileWidth;
+					int x = (this.XPosition + this.Width / 2) / TileHelper.Instance.TileWidth;
+					this.XPosition = x * TileHelper.Instance.TileWidth;
 					return true;
 				}
 			}
@@ -271,7 +270,7 @@ namespace TileGame.Models
 
 		private void DoJump(int millisecs)
 		{
-			double offset = ((double)millisecs / 1000.0) *this._speed;
+			double offset = (millisecs / 1000.0) * this._speed;
 			// The fall step is capped below a tile height so one frame cannot skip over a floor
 			// tile.
 			if (offset > TileHelper.Instance.TileHeight- 2)
@@ -283,15 +282,15 @@ namespace TileGame.Models
 		private bool CheckUpLadder()
 		{
 			
-			Tile ladderup = TileGame.Controllers.TileHelper.Instance.GetTile(this.XPosition + this.Width / 2, this.YPosition);
-			Tile ladderdown = TileGame.Controllers.TileHelper.Instance.GetTile(this.XPosition + this.Width / 2, this.YPosition + this.Height-1);
+			Tile ladderup = TileHelper.Instance.GetTile(this.XPosition + this.Width / 2, this.YPosition);
+			Tile ladderdown = TileHelper.Instance.GetTile(this.XPosition + this.Width / 2, this.YPosition + this.Height-1);
 
 			if ((ladderup is Ladder) || ladderup.Walkable)
 			{
 				if ((ladderup is Ladder) || (ladderdown is Ladder))
 				{
-					int x = (int)System.Math.Floor((double)((this.XPosition + this.Width / 2) / TileGame.Controllers.TileHelper.Instance.TileWidth));
-					this.XPosition = x * TileGame.Controllers.TileHelper.Instance.TileWidth;
+					int x = (this.XPosition + this.Width / 2) / TileHelper.Instance.TileWidth;
+					this.XPosition = x * TileHelper.Instance.TileWidth;
 					return true;
 				}
 			}
@@ -317,13 +316,13 @@ namespace TileGame.Models
 			// Samples a different column depending on facing, because the sprite is mirrored.
 			if (this._lastFacingLeft)
 			{
-				feet = TileGame.Controllers.TileHelper.Instance.GetTile(this.XPosition + 20,this.YPosition + this.Height);
-				body = TileGame.Controllers.TileHelper.Instance.GetTile(this.XPosition + 20, this.YPosition);
+				feet = TileHelper.Instance.GetTile(this.XPosition + 20,this.YPosition + this.Height);
+				body = TileHelper.Instance.GetTile(this.XPosition + 20, this.YPosition);
 			}
 			else
 			{
-				feet = TileGame.Controllers.TileHelper.Instance.GetTile(this.XPosition +4, this.YPosition + this.Height);
-				body = TileGame.Controllers.TileHelper.Instance.GetTile(this.XPosition +4, this.YPosition);
+				feet = TileHelper.Instance.GetTile(this.XPosition +4, this.YPosition + this.Height);
+				body = TileHelper.Instance.GetTile(this.XPosition +4, this.YPosition);
 			}
 			_inClimb = false;
 			if (((InJump == false && feet.Walkable && (!(feet is Ladder)) && (!(feet.Full)) && (!(body is Ladder)))) || feet.Fake)
@@ -369,12 +368,11 @@ namespace TileGame.Models
 				_view.StopJump();
 			}
 
-			List <Tile> newtiles= TileGame.Controllers.TileHelper.Instance.GetTiles(this, newposx, newposy);
+			List <Tile> newtiles= TileHelper.Instance.GetTiles(this, newposx, newposy);
 			bool canwalk = true;
 			bool isfake = false;
-			foreach (Tile t in newtiles)
+			foreach (Tile tile in newtiles)
 			{
-				Tile tile = t;
 
 
 				// A Fake tile is passable even though it looks solid.
@@ -430,7 +428,7 @@ namespace TileGame.Models
 				{
 					if (canwalk)
 					{
-						Tile feet = TileGame.Controllers.TileHelper.Instance.GetTile(this.XPosition + Width / 2, newposy + Height);
+						Tile feet = TileHelper.Instance.GetTile(this.XPosition + Width / 2, newposy + Height);
 						Ladder l = feet as Ladder;
 						if (l == null)
 						{
@@ -438,7 +436,7 @@ namespace TileGame.Models
 							{
 								// Leaving the ladder top puts the hero on the tile row, one pixel
 								// above its bottom edge.
-								newposy = (feet.YPosition + 1) * TileGame.Controllers.TileHelper.Instance.TileHeight - Height - 1;
+								newposy = (feet.YPosition + 1) * TileHelper.Instance.TileHeight - Height - 1;
 								_inClimb = false;
 							}
 						}
@@ -446,8 +444,8 @@ namespace TileGame.Models
 					}
 					else
 					{
-						Tile tile = TileGame.Controllers.TileHelper.Instance.GetTile(this.XPosition + Width / 2, this.YPosition);
-						newposy = (int)tile.YPosition * TileGame.Controllers.TileHelper.Instance.TileHeight;
+						Tile tile = TileHelper.Instance.GetTile(this.XPosition + Width / 2, this.YPosition);
+						newposy = tile.YPosition * TileHelper.Instance.TileHeight;
 
 					}
 
@@ -455,7 +453,7 @@ namespace TileGame.Models
 				else
 				{
 
-					Tile feet = TileGame.Controllers.TileHelper.Instance.GetTile(this.XPosition + Width/2, newposy + Height);
+					Tile feet = TileHelper.Instance.GetTile(this.XPosition + Width/2, newposy + Height);
 					Ladder l = feet as Ladder;
 					if (l == null)
 					{
@@ -463,9 +461,9 @@ namespace TileGame.Models
 						{
 							// Climbing down onto solid ground rounds y up to a tile boundary: y 70
 							// with height 24 gives 72.
-							double tile = (double)this.YPosition / (double)TileGame.Controllers.TileHelper.Instance.TileHeight;
+							double tile = (double)this.YPosition / TileHelper.Instance.TileHeight;
 							int r = (int)System.Math.Ceiling(tile);
-							newposy = r * TileGame.Controllers.TileHelper.Instance.TileHeight;
+							newposy = r * TileHelper.Instance.TileHeight;
 							_inClimb = false;
 						}
 					}
@@ -479,7 +477,7 @@ namespace TileGame.Models
 			{
 				if (canwalk)
 				{
-					Tile lower = TileGame.Controllers.TileHelper.Instance.GetTile(this.XPosition + Width / 2, newposy + Height);
+					Tile lower = TileHelper.Instance.GetTile(this.XPosition + Width / 2, newposy + Height);
 					
 					// A fall ends on ladders and bars, which otherwise count as walkable.
 					if (lower is Ladder || onBar)
@@ -534,10 +532,10 @@ namespace TileGame.Models
 			InJump = false;
 			_view.StopJump();
 			// Rounds y up to the next tile boundary so the hero rests exactly on the row.
-			double k = (double)this.YPosition / (double)TileGame.Controllers.TileHelper.Instance.TileHeight;
+			double k = (double)this.YPosition / TileHelper.Instance.TileHeight;
 			int t = (int)System.Math.Ceiling(k);
-			this.YPosition = t * TileGame.Controllers.TileHelper.Instance.TileHeight;
-			newtiles = TileGame.Controllers.TileHelper.Instance.GetTiles(this as BaseCharacter, this.XPosition, this.YPosition);
+			this.YPosition = t * TileHelper.Instance.TileHeight;
+			newtiles = TileHelper.Instance.GetTiles(this, this.XPosition, this.YPosition);
 			return newtiles;
 		}
 

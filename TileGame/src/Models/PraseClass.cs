@@ -138,11 +138,11 @@ namespace TileGame.Models
                     // 32, Width 24: left side gives 5*32-24 = 136, right side gives 6*32 = 192.
                     if (XPosition > _target.XPosition)
                     {
-                        XPosition = (int)(_grave.XPosition * TileHelper.Instance.TileWidth - this.Width);
+                        XPosition = _grave.XPosition * TileHelper.Instance.TileWidth - this.Width;
                     }
                     else
                     {
-                        XPosition = (int)((_grave.XPosition + 1) * TileHelper.Instance.TileWidth);
+                        XPosition = (_grave.XPosition + 1) * TileHelper.Instance.TileWidth;
                     }
                     // Updates the tile list before the hole is freed, so the enemy is no longer
                     // recorded in the hole tile.
@@ -158,7 +158,7 @@ namespace TileGame.Models
                 DetectDirection(milliseconds);
 
                 // Convert milliseconds to seconds
-                double secs = (double)milliseconds / 1000.0;
+                double secs = milliseconds / 1000.0;
 
                 // Calculate how much to move x
                 double offset = secs * Speed;
@@ -293,7 +293,7 @@ namespace TileGame.Models
         /// </summary>
         private void DoJump(int millisecs)
         {
-            double secs = (double)millisecs / 1000.0;
+            double secs = millisecs / 1000.0;
             double offset = secs * _speed;
             if (offset > TileHelper.Instance.TileHeight - 2)
             {
@@ -555,7 +555,7 @@ namespace TileGame.Models
             _view.StopJump();
             // Moves down to the next grid row. Example: YPosition 70, TileHeight 32: 70/32 = 2.19,
             // rounded up to 3, giving 96. A Y value already on the grid stays where it is.
-            double d = (double)YPosition / (double)TileHelper.Instance.TileHeight;
+            double d = (double)YPosition / TileHelper.Instance.TileHeight;
             int rounded = (int)Math.Ceiling(d);
             YPosition = rounded * TileHelper.Instance.TileHeight;
             newtiles = TileHelper.Instance.GetTiles(this, XPosition, YPosition);
