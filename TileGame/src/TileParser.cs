@@ -13,9 +13,9 @@ namespace TileGame
             // an empty tile. It yields a walkable plain tile whatever the tile number.
             if (tile.mapCode == 60)
             {
-                Tile ladder = new Tile();
-                ladder.Walkable = true;
-                return ladder;
+                Tile walkable = new Tile();
+                walkable.Walkable = true;
+                return walkable;
             }
 
             // Any other positive code yields an empty tile. Zero, negative, 20 and 5 go on to pick

@@ -59,7 +59,7 @@ namespace TileGame.Controllers
         /// <summary>
         /// regresa un listado de tiles en función del area de movimiento de un personaje
         /// </summary>
-        public List<Tile> GetTiles(BaseCharacter hero, double x, double y)
+        public List<Tile> GetTiles(BaseCharacter character, double x, double y)
         {
             // The far edge is x + Width - 1 so a character exactly one tile wide does not reach
             // into the next column: x=32, width 16, tile 16 gives columns 2 through 2.
@@ -69,10 +69,10 @@ namespace TileGame.Controllers
             doubledValue = y / _tileHeight;
             int minTileY = (int)Math.Floor(doubledValue);
 
-            doubledValue = (x + hero.Width - 1) / _tileWidth;
+            doubledValue = (x + character.Width - 1) / _tileWidth;
             int maxTileX = (int)Math.Floor(doubledValue);
 
-            doubledValue = (y + hero.Height - 1) / _tileHeight;
+            doubledValue = (y + character.Height - 1) / _tileHeight;
             int maxTileY = (int)Math.Floor(doubledValue);
 
             List<Tile> tilesToReturn = new List<Tile>();

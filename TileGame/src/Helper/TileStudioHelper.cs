@@ -64,25 +64,25 @@ namespace TileGame.Helper
                     // Empty tiles still go into the logical grid but get no rectangle.
                     if (!(t is EmptyTile))
                     {
-                        Rectangle buttonRect = new Rectangle();
-                        buttonRect.StrokeThickness = 0;
-                        buttonRect.Margin = new Thickness(0);
-                        buttonRect.Width = tileSet.tileWidth;
-                        buttonRect.Height = tileSet.tileHeight;
+                        Rectangle tileRect = new Rectangle();
+                        tileRect.StrokeThickness = 0;
+                        tileRect.Margin = new Thickness(0);
+                        tileRect.Width = tileSet.tileWidth;
+                        tileRect.Height = tileSet.tileHeight;
 
                         double xp = c * tileSet.tileWidth;
                         double yp = r * tileSet.tileHeight;
-                        buttonRect.SetValue(Canvas.LeftProperty, xp);
-                        buttonRect.SetValue(Canvas.TopProperty, yp);
+                        tileRect.SetValue(Canvas.LeftProperty, xp);
+                        tileRect.SetValue(Canvas.TopProperty, yp);
                         // Tile numbers start at 1, while the image list starts at 0.
-                        buttonRect.Fill = tileImages[tile.tileNumber - 1];
+                        tileRect.Fill = tileImages[tile.tileNumber - 1];
 
-                        currentCanvas.Children.Add(buttonRect);
+                        currentCanvas.Children.Add(tileRect);
                         // Only tiles that can be broken, and special ladders, keep a reference to
                         // their rectangle, so that their picture can be changed later.
                         if (t.Destroyable || (t is SpecialLadder))
                         {
-                            t.View = buttonRect;
+                            t.View = tileRect;
                         }
                     }
                 }

@@ -239,13 +239,12 @@ namespace TileGame.Models
 
 		private bool CheckDownLadder()
 		{
-			Tile ladderdown = TileHelper.Instance.GetTile(this.XPosition + this.Width / 2, this.YPosition);
-			Tile ladderup = TileHelper.Instance.GetTile(this.XPosition + this.Width / 2, this.YPosition + this.Height+1);
+			Tile ladderup = TileHelper.Instance.GetTile(this.XPosition + this.Width / 2, this.YPosition);
+			Tile ladderdown = TileHelper.Instance.GetTile(this.XPosition + this.Width / 2, this.YPosition + this.Height+1);
 
-			// ladderup is the tile under the feet, ladderdown the tile at head height.
-			if ((ladderup is Ladder) || ladderup.Walkable)
+			if ((ladderdown is Ladder) || ladderdown.Walkable)
 			{
-				if ((ladderdown is Ladder) || (ladderup is Ladder))
+				if ((ladderup is Ladder) || (ladderdown is Ladder))
 				{
 					// Centres the hero on a column: centre x 50 with TileWidth 24 gives column 2,
 					// so XPosition becomes 48.
